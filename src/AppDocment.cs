@@ -353,7 +353,7 @@ namespace DRANEVIO {
             _testPerson = "";
             _remark = "";
             _testDate = ShareElement.DateTimeToStr(DateTime.Now, 2);
-            _testTime = ShareElement.DateTimeToStr(DateTime.Now, 2);
+            _testTime = ShareElement.DateTimeToStr(DateTime.Now, 1);
 
             _filelist.Clear(false);
         }
@@ -380,6 +380,8 @@ namespace DRANEVIO {
             _proDir = _Dir;
 
             //扫描自动添加文件
+            // The list is rebuilt from this folder alone, so a previous folder's files are dropped.
+            _filelist.Clear(false);
             AddFileToDir(_Dir);
             Sort(FileSortType.SORTBYNAME);
             Save();

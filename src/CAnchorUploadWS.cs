@@ -13,7 +13,10 @@ namespace DRANEVIO
 {
     public class CAnchorUploadWS
     {
-		private const string BaseUrl = "http://203.0.113.10:8698";
+		/// <summary>
+		/// 上传服务地址，上传前由CSystemSetData.StrUploadServerUrl设置
+		/// </summary>
+		public string BaseUrl { get; set; }
 
         public string User
         {
@@ -43,10 +46,10 @@ namespace DRANEVIO
         private string _strDeveceNumber = String.Empty;
 
 		//API地址
-        private static readonly Uri u_login = new Uri(string.Format("{0}/api/login", BaseUrl));
-        private static readonly Uri u_sedimentBasicinfo = new Uri(string.Format("{0}/api/sedimentBasicinfo", BaseUrl));
-        private static readonly Uri u_sedimentPointsdata = new Uri(string.Format("{0}/api/sedimentPointsdata", BaseUrl));
-        private static readonly Uri u_sedimentAnalysisdata = new Uri(string.Format("{0}/api/sedimentAnalysisdata", BaseUrl));
+        private Uri u_login { get { return new Uri(string.Format("{0}/api/login", BaseUrl)); } }
+        private Uri u_sedimentBasicinfo { get { return new Uri(string.Format("{0}/api/sedimentBasicinfo", BaseUrl)); } }
+        private Uri u_sedimentPointsdata { get { return new Uri(string.Format("{0}/api/sedimentPointsdata", BaseUrl)); } }
+        private Uri u_sedimentAnalysisdata { get { return new Uri(string.Format("{0}/api/sedimentAnalysisdata", BaseUrl)); } }
 
         //基本信息数据
         private Basicinfo m_basicinfo;
@@ -120,7 +123,7 @@ namespace DRANEVIO
             //曲线分析数据
             m_analysisdata = new Analysisdata();
             m_analysisdata.sdtImage = "";
-            m_analysisdata.thickness = App.AppFile.ExpParameter.CZPly * 10.0f; //沉渣, 厚度单位: 米
+            m_analysisdata.thickness = App.AppFile.ExpParameter.CZPly * 10; //沉渣, 厚度单位: 毫米
         }
 
         public eUpLoadRes Send()
@@ -181,7 +184,7 @@ namespace DRANEVIO
             request.Method = "POST";
             request.ContentType = "application/json";
 
-            string strUserLogin = JsonNewtonsoft.ToJSON<User>(new User { loginName = _strUser, password = _strPassWord });
+            string strUserLogin = JsonNewtonsoft.ToJSON(new User { loginName = _strUser, password = _strPassWord });
             byte[] bs = Encoding.UTF8.GetBytes(strUserLogin);
             request.ContentLength = bs.Length;
             using (Stream reqStream = request.GetRequestStream())
@@ -228,7 +231,7 @@ namespace DRANEVIO
             requestBasicinfo.Headers.Add("token", token);
 
 			//上传基本数据
-			string strBasicinfo = JsonNewtonsoft.ToJSON<Basicinfo>(m_basicinfo);
+			string strBasicinfo = JsonNewtonsoft.ToJSON(m_basicinfo);
             byte[] bsBasicinfo = Encoding.UTF8.GetBytes(strBasicinfo);
             requestBasicinfo.ContentLength = bsBasicinfo.Length;
             using (Stream reqStream = requestBasicinfo.GetRequestStream())
@@ -279,7 +282,7 @@ namespace DRANEVIO
             //上传采样数据
             m_pointsdataInfo.basicinfoId = basicinfoId;
 
-            string strPoints = JsonNewtonsoft.ToJSON<PointsdataInfo>(m_pointsdataInfo);
+            string strPoints = JsonNewtonsoft.ToJSON(m_pointsdataInfo);
             byte[] bsPoints = Encoding.UTF8.GetBytes(strPoints);
             requestPoint.ContentLength = bsPoints.Length;
             using (Stream reqStream = requestPoint.GetRequestStream())
@@ -324,7 +327,7 @@ namespace DRANEVIO
 			//上传曲线分析数据
             m_analysisdata.basicinfoId = basicinfoId;
 
-            string strAnalysis = JsonNewtonsoft.ToJSON<Analysisdata>(m_analysisdata);
+            string strAnalysis = JsonNewtonsoft.ToJSON(m_analysisdata);
             byte[] bsAnalysis = Encoding.UTF8.GetBytes(strAnalysis);
             requestAnalysis.ContentLength = bsAnalysis.Length;
             using (Stream reqStream = requestAnalysis.GetRequestStream())

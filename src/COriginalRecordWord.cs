@@ -51,7 +51,7 @@ namespace DRANEVIO
             // written on each page.
             while (_nPageNum < _nNumPages)
             {
-                SetFont("宋体", 10.5f);
+                SetFont("宋体", 10.5f, false);
                 SetParagraphFormat(ParagraphAlignment.Right, LineSpacingRule.Exactly, 10.5);
                 string strTemp = string.Format("第{0:D}页共{1:D}页", _nPageNum + 1, _nNumPages);
                 builder.Writeln(strTemp);
@@ -60,16 +60,16 @@ namespace DRANEVIO
                 SetParagraphFormat(ParagraphAlignment.Right, LineSpacingRule.Exactly, 14.0);
                 builder.Write("成孔质量（沉渣厚度）试验检测原始记录                  ");
 
-                SetFont("宋体", 10.5f);
+                SetFont("宋体", 10.5f, false);
                 builder.Write("JGLP04014");
                 builder.InsertParagraph();
 
-                SetFont("宋体", 16f);
+                SetFont("宋体", 16f, false);
                 SetParagraphFormat(ParagraphAlignment.Right, LineSpacingRule.Exactly, 16.0);
                 builder.Write("  ");
                 builder.InsertParagraph();
                 
-                SetFont("宋体", 10.5f);
+                SetFont("宋体", 10.5f, false);
                 SetParagraphFormat(ParagraphAlignment.Left, LineSpacingRule.Exactly, 10.5);
                 builder.Write("检测单位名称：" + App.AppFile.ProPara.DetectUnit);
                 builder.Write("\t\t\t记录编号：");
@@ -84,7 +84,7 @@ namespace DRANEVIO
                 this.WriteDataCells(table, NUM_INFO_ROWS + 3, NUM_DATA_ROWS);
                 builder.MoveTo(parNextFormatBegin);
 
-                SetFont("宋体", 10.5f);
+                SetFont("宋体", 10.5f, false);
                 SetParagraphFormat(ParagraphAlignment.Left, LineSpacingRule.Exactly, 10.5);
                 string strDate = ShareElement.DateTimeToStr(DateTime.Now, 3);
                 builder.Write("检测：\t\t\t记录：\t\t\t复核：\t\t\t日期：" + strDate);
@@ -112,7 +112,7 @@ namespace DRANEVIO
             double dInfoRowHeight = ToBang(7.3); // 要求为7.2mm,这里没有的设置精确,设置为7.3才行
             // 187.8 mm / 42 columns gives each base column about 4.47 mm. Merged spans of 6, 7,
             // 12, 14 or 35 columns then produce the visible cells.
-            Table table = this.InsertTable(nNumRows, nNumCols, ToBang(0.4), dTableWidth / (double)nNumCols);
+            Table table = this.InsertTable(nNumRows, nNumCols, ToBang(0.4), dTableWidth / (double)nNumCols, true);
             table.AutoFit(AutoFitBehavior.FixedColumnWidths);
             this.MergeRecordTableCell(table, nNumRows, nNumCols, nNumInfoRows, nNumDataRows);
             this.AdjustRecordTableRowHeight(table, nNumInfoRows, nNumRows, dInfoRowHeight);

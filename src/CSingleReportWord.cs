@@ -214,7 +214,7 @@ namespace DRANEVIO
             int resistivity = App.AppFile.AnalyzedPara.CZEndDepth;
             sScreenShotInfo screenInfo = App.AppFile.AnalyzedPara.ScreenShotInfo;
 
-            string strVerTitle = CLanguageHelper.FromResourceDictionary("AlexVertical.Description");
+            string strVerTitle = CLanguageHelper.FromResourceDictionary("AlexHorizontal.Descripiton");
             string strUniTitle = CLanguageHelper.FromResourceDictionary("AlexVertical.Description") + "\n";
             strUniTitle += CLanguageHelper.FromResourceDictionary("AlexVertical.Unit");
 

@@ -151,6 +151,7 @@ namespace DRANEVIO
                 App.CommonOptions.PringtStyle = 0;
             else
                 App.CommonOptions.PringtStyle = this.cmbBoxHeaderName.SelectedIndex + 1;
+            App.PrintContent.UpdateHeaderItemContent();
             this.DialogResult = true;
         }
         private void OnBtnCancel(System.Object sender, System.Windows.RoutedEventArgs e)

@@ -437,9 +437,8 @@ namespace DRANEVIO
                     Boolean bIsSuccess = false;
                     //读取头信息
                     fs.Read(bytes, 0, 40);   //文件头
-                    // Only 6 bytes are decoded here, but they are compared with an 11-character
-                    // string.
-                    string _head = Encoding.ASCII.GetString(bytes, 0, 6);
+                    // The first 10 bytes of the header name the company and machine.
+                    string _head = Encoding.ASCII.GetString(bytes, 0, 10);
 
                     int[] _fileIndex = new int[9];
                     if (_head.CompareTo("IXREMEX-CZ") == 0)

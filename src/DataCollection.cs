@@ -549,7 +549,8 @@ namespace DRANEVIO
             {
                 Depth = SampleNode.Depth,
                 Resistivity = 0,
-                Position = SampleNode.Position
+                Position = SampleNode.Position,
+                IsValid = true
             };
 
             this.Insert(nSel, newSample);

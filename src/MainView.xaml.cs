@@ -39,6 +39,8 @@ namespace DRANEVIO
         {
             if (bFirst)
             {
+                UpdateLanguage();
+
                 // layout保存路径判断及创建
                 string sFolderPath = App.WorkingDir + "\\Layout";
 
@@ -276,7 +278,7 @@ namespace DRANEVIO
         /// other view is resynced, so the change does not echo back. Renaming either class or the
         /// namespace breaks this match.
         /// </summary>
-        public void SelectedIndexChanged(object sender, object oldValue, object newValue)
+        public void SelectedIndexChanged(object sender, int oldValue, int newValue)
         {
             if (App.AppFile != null)
             {
@@ -304,7 +306,7 @@ namespace DRANEVIO
             refreshCurveStaff();
         }
 
-        public void HoleDepthChanged(object sender, object oldValue, object newValue)
+        public void HoleDepthChanged(object sender, int oldValue, int newValue)
         {
             // Queued on the dispatcher instead of run inline, so the redraw happens after the
             // raising code returns.
@@ -334,16 +336,15 @@ namespace DRANEVIO
 
         }
 
-        private void OnSedimentThicknessChanged(object sender, object begDepth, object endDepth)
+        private void OnSedimentThicknessChanged(object sender, int begDepth, int endDepth)
         {
-            // Both values must be boxed ints, or the casts throw.
             App.AppFile.AnalyzedPara.CZBegDepth = (int)begDepth;
             App.AppFile.AnalyzedPara.CZEndDepth = (int)endDepth;
 
             HandleSedimentThicknessChanged();
         }
 
-        private void OnBegSedimentThicknessChanged(object sender, object begDepth)
+        private void OnBegSedimentThicknessChanged(object sender, int begDepth)
         {
             int depth = (int)begDepth;
             // A start deeper than the end is rejected with a prompt and nothing changes. An equal
@@ -364,7 +365,7 @@ namespace DRANEVIO
         {
             // Thickness is |end − beg| × 0.1, truncated. For example, 1200 and 1535 give 33.5,
             // stored as 33.
-            App.AppFile.ExpParameter.CZPly = (int)(Math.Abs(App.AppFile.AnalyzedPara.CZEndDepth - App.AppFile.AnalyzedPara.CZBegDepth) * 0.1f);
+            App.AppFile.ExpParameter.CZPly = ParameterBarNode.SedimentThickness(App.AppFile.AnalyzedPara.CZBegDepth, App.AppFile.AnalyzedPara.CZEndDepth);
             paraBar.updateBar(false);
         }
 

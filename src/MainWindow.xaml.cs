@@ -276,7 +276,7 @@ namespace DRANEVIO
 
             // Parameters from the view are validated before anything is written. Invalid values
             // stop the save with a message.
-            if (!myMainView.updateParameter())
+            if (!myMainView.updateParameter(true))
             {
                 MyHelper.ShowPromptMessage(CLanguageHelper.FromResourceDictionary("MessageBox.InvaildValue"));
                 return;
@@ -290,7 +290,7 @@ namespace DRANEVIO
                 if (curfile == App.AppFile.CurrentFilePath)
                 {
                     App.FileProject.UpdateFileInfo(App.AppFile.CurrentFilePath);
-                    myMainView.RefreshFileTreeItem();
+                    myMainView.RefreshFileTreeItem(App.AppFile.AnalyzedPara.IsAnalyzed);
                 }
                 else
                 {
@@ -305,7 +305,7 @@ namespace DRANEVIO
         public void DoSaveFile()
         {
             // Validation runs before the dialog, so invalid values never reach the Save As prompt.
-            if (!myMainView.updateParameter())
+            if (!myMainView.updateParameter(true))
             {
                 MyHelper.ShowPromptMessage(CLanguageHelper.FromResourceDictionary("MessageBox.InvaildValue"));
                 return;
@@ -329,7 +329,7 @@ namespace DRANEVIO
                     if (savefile == curfile)
                     {
                         App.FileProject.UpdateFileInfo(App.AppFile.CurrentFilePath);
-                        myMainView.RefreshFileTreeItem();
+                        myMainView.RefreshFileTreeItem(App.AppFile.AnalyzedPara.IsAnalyzed);
                     }
                     else
                     {
@@ -459,7 +459,7 @@ namespace DRANEVIO
                     new DoPrintMethod(DoPrint),
                     System.Windows.Threading.DispatcherPriority.ApplicationIdle,
                     pdlg,
-                    ((IDocumentPaginatorSource)doc).DocumentPaginator);
+                    new PaginatorHeaderFooter(((IDocumentPaginatorSource)doc).DocumentPaginator));
             }
 
         }

@@ -21,6 +21,8 @@ namespace DRANEVIO
         public PaginatorHeaderFooter(DocumentPaginator paginator)
         {
             m_paginator = paginator;
+            // 先完成分页, 页码"第x页，共y页"从第一页起就用到总页数
+            m_paginator.ComputePageCount();
         }
 
         /// <summary>
@@ -28,7 +30,7 @@ namespace DRANEVIO
         /// </summary>
         public override void ComputePageCount()
         {
-            base.ComputePageCount();
+            m_paginator.ComputePageCount();
         }
 
         /// <summary>

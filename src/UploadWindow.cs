@@ -65,6 +65,7 @@ namespace DRANEVIO
                 _uploadCtrl.PassWord = strPassWord;
                 _uploadCtrl.SerialNumber = strSerialNumber;
                 _uploadCtrl.DeveceNumber = strDeveceNumber;
+                _uploadCtrl.BaseUrl = App.SystemSetData.StrUploadServerUrl;
 
                 EnablePartControl(false);
                 btnTranslate.Content = "停止";

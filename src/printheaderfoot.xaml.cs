@@ -96,6 +96,7 @@ namespace DRANEVIO
             this.check1.SetBinding(CheckBox.IsCheckedProperty, bd1);
             txtHeight.SetBinding(TextBox.TextProperty, bd2);
             cmbBoxPos.SetBinding(ComboBox.SelectedIndexProperty, bd3);
+            cmbBoxFontName.ItemsSource = App.PrintPageInfo.FontFamilyNames;
             cmbBoxFontName.SetBinding(ComboBox.SelectedIndexProperty, bd4);
             txtContent.SetBinding(TextBox.TextProperty,bd5);
             

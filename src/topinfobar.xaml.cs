@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace DRANEVIO
@@ -24,6 +26,9 @@ namespace DRANEVIO
         {
             if(bSaveOrValidate)
             {
+                // 保存可由回车、菜单或工具栏触发，此时正在编辑的TextBox尚未失去焦点，先把输入写回_proNode
+                foreach (TextBox txt in topInfoGrid.Children.OfType<TextBox>())
+                    txt.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 if(!myVisualTreeHelper.IsValid(this))
                 {
                     return false;
@@ -79,6 +84,8 @@ namespace DRANEVIO
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // Loaded 可能多次触发(如停靠面板重排)，已建立的节点保留其内容
+            if (_proNode != null) return;
             _proNode = new ProjectBarNode();
             topInfoGrid.DataContext = _proNode;
         }

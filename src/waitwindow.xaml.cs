@@ -17,7 +17,6 @@ namespace DRANEVIO
        
         private Storyboard showClockFaceStoryboard;
         private Storyboard hideClockFaceStoryboard;
-        public delegate void StartClockHandler();
         private string Prompt = "正在执行任务中,请稍后.....";
         /// <summary>
         /// Runs once the window is loaded: it looks up both storyboards, shows the starting prompt,
@@ -49,25 +48,26 @@ namespace DRANEVIO
 
         public void StartClock()
         {
-            StartClockHandler handler = new StartClockHandler(ContinueFetch);
-            handler.BeginInvoke(null, null);
+            System.Threading.Tasks.Task.Run(new Action(ContinueFetch));
         }
         /// <summary>
         /// 继续
         /// </summary>
         private void ContinueFetch()
         {
-            // This runs on a thread-pool thread through BeginInvoke. It waits one second, then
+            // This runs on a thread-pool thread through Task.Run. It waits one second, then
             // passes the text change to the UI thread through the Dispatcher, because WPF controls
             // may only be touched on their own thread.
             System.Threading.Thread.Sleep(1000);
+            // The window's dispatcher shuts down when CustomWait.Stop closes it; the passes end there.
+            if (this.tbPrompt.Dispatcher.HasShutdownStarted)
+                return;
             this.tbPrompt.Dispatcher.BeginInvoke(new Action(() => {
                    Prompt = NewPrompt;
                  this.tbPrompt.Text = Prompt;
             }), null);
             // Queues the next one-second pass as another asynchronous call.
-            StartClockHandler handler = new StartClockHandler(ContinueFetch);
-            handler.BeginInvoke(null, null);
+            System.Threading.Tasks.Task.Run(new Action(ContinueFetch));
         }
         /// <summary>
         /// Counts the trailing dots of Prompt, or returns -1 when Prompt is null or empty. For

@@ -1,0 +1,66 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using DRANEVIO;
+using Xunit;
+
+namespace DRANEVIO.Tests
+{
+    public class UploadTests
+    {
+        /// <summary>
+        /// Starts stubs/UploadServer on a free loopback port with the account user/pass.
+        /// </summary>
+        private static Process StartServer(out string baseUrl)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            baseUrl = "http://127.0.0.1:" + port;
+            ProcessStartInfo psi = new ProcessStartInfo("dotnet");
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "UploadServer.dll"));
+            psi.ArgumentList.Add(baseUrl + "/");
+            psi.ArgumentList.Add("user");
+            psi.ArgumentList.Add("pass");
+            psi.RedirectStandardOutput = true;
+            psi.UseShellExecute = false;
+            Process server = Process.Start(psi);
+            // The server prints its first line once it listens.
+            server.StandardOutput.ReadLine();
+            return server;
+        }
+
+        [Fact]
+        public void WrongPasswordEndsWithTheLoginMessage()
+        {
+            string baseUrl;
+            using (Process server = StartServer(out baseUrl))
+            {
+                try
+                {
+                    CAnchorUploadWS ws = new CAnchorUploadWS();
+                    // SetValue reads the open file through App (WPF); the login comes first, so an
+                    // empty basic-info block is enough here.
+                    typeof(CAnchorUploadWS).GetField("m_basicinfo", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .SetValue(ws, new Basicinfo());
+                    ws.BaseUrl = baseUrl;
+                    ws.User = "user";
+                    ws.PassWord = "wrong";
+                    string message = null;
+                    ws.ReturnParam += delegate(string s) { message = s; };
+
+                    Assert.Equal(CAnchorUploadWS.eUpLoadRes.RES_SEND_FAILED, ws.Send());
+                    Assert.Equal("上传异常:调用登录接口异常，错误原因：登录账号、密码错误", message);
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+    }
+}
