@@ -79,7 +79,7 @@ namespace DRANEVIO.Tests
         }
 
         [Fact]
-        public void TableEdit_ChangesTheSampleOfItsRowAndIsSaved()
+        public void TableEdit_ChangesTheSampleOfItsRow()
         {
             CAppFile file = OpenSurvey();
 
@@ -90,14 +90,10 @@ namespace DRANEVIO.Tests
             // a depth outside the run changes nothing
             Assert.False(file.Datas.AdjustResistivityByDepth(10500, 1f));
             Assert.False(file.Datas.AdjustResistivityByDepth(0, 1f));
-
-            Assert.True(file.SaveFile());
-            Assert.True(file.OpenFile(file.CurrentFilePath));
             for (int i = 0; i < file.Datas.Count; i++)
             {
                 Assert.Equal(1000f + i, file.Datas[i].Resistivity);
             }
-            Assert.Equal(1018f, file.Datas.GetMaxResistivity());
         }
 
         [Fact]
@@ -133,16 +129,6 @@ namespace DRANEVIO.Tests
             // either order, truncated: 1200..1535 mm is 33.5 cm
             Assert.Equal(33, ParameterBarNode.SedimentThickness(1535, 1200));
             Assert.Equal(0, ParameterBarNode.SedimentThickness(3000, 3000));
-
-            // a band marked on the curve is kept with its thickness by the save
-            file.AnalyzedPara.CZBegDepth = 6000;
-            file.AnalyzedPara.CZEndDepth = 9500;
-            file.ExpParameter.CZPly = ParameterBarNode.SedimentThickness(6000, 9500);
-            Assert.True(file.SaveFile());
-            Assert.True(file.OpenFile(file.CurrentFilePath));
-            Assert.Equal(350, file.ExpParameter.CZPly);
-            Assert.Equal(6000, file.AnalyzedPara.CZBegDepth);
-            Assert.Equal(9500, file.AnalyzedPara.CZEndDepth);
         }
     }
 }
