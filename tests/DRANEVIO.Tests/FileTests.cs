@@ -175,27 +175,6 @@ namespace DRANEVIO.Tests
         }
 
         [Fact]
-        public void InsertEmptyNode_RenumbersDescendingRunAndSavesValidData()
-        {
-            string path = Path.Combine(_root, "a.CZO");
-            MakeFile(path);
-            CAppFile file = new CAppFile();
-            Assert.True(file.OpenFile(path));
-
-            Assert.Equal(2, file.Datas.InsertEmptyNode(2, file.ExpParameter.InitDepth, file.ExpParameter.Distance));
-
-            // Samples from the inserted one up to the shallow end move one step up; the origin
-            // stays the deepest sample.
-            Assert.Equal(500, file.Datas[0].Depth);
-            Assert.Equal(19, file.Datas[0].Position);
-            Assert.Equal(10000, file.Datas[19].Depth);
-            Assert.True(file.SaveAs(path));
-            Assert.True(file.OpenFile(path));
-            Assert.Equal(20, file.Datas.Count);
-            Assert.True(file.Datas.IsValid);
-        }
-
-        [Fact]
         public void CreateProject_ListsFolderSurveyFilesByNameAndWritesProjectFile()
         {
             string dir = MakeFolder("P1", "A10.CZO", "A2.CZO", "A2.CZD");

@@ -110,6 +110,8 @@ namespace DRANEVIO.Tests
             Assert.Equal(2500, inserted.Depth);
             Assert.Equal(0f, inserted.Resistivity);
             Assert.Equal(3000, file.Datas[row + 1].Depth);
+            // the run is renumbered: the shallowest sample is now 19 steps from the origin
+            Assert.Equal(19, file.Datas[0].Position);
             Assert.Equal(500, file.Datas.MinDetph);
             Assert.Equal(10000, file.Datas.MaxDepth);
             Assert.True(EditRow(file, row, 42f));
