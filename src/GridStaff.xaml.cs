@@ -342,8 +342,9 @@ namespace DRANEVIO
                 
                 if (_updateViewEvent != null)
                 {
-                    // Only the curve view is redrawn, without auto-adjusting.
-                    _updateViewEvent(MainView.eViewType.VIEW_CURVE, false);
+                    // The curve is redrawn, without auto-adjusting, and the parameter bar shows the
+                    // current sample's new value.
+                    _updateViewEvent(MainView.eViewType.VIEW_CURVE | MainView.eViewType.VIEW_PARABAR, false);
                 }
             }
         }
@@ -408,7 +409,7 @@ namespace DRANEVIO
                 }
                 if (_updateViewEvent != null)
                 {
-                    _updateViewEvent(MainView.eViewType.VIEW_CURVE, false);
+                    _updateViewEvent(MainView.eViewType.VIEW_CURVE | MainView.eViewType.VIEW_PARABAR, false);
                 }
             }
             // Single selection comes back and Paste is disabled even when nothing was copied.

@@ -96,6 +96,8 @@ namespace DRANEVIO
             Doc2.Title = CLanguageHelper.FromResourceDictionary("DepthResistivityTable.Title");
 
             paraBar.UpdateLanguage();
+            // 曲线光标文字在绘制时读取语言资源
+            curveStaff.curveChild.InvalidateVisual();
         }
 
 

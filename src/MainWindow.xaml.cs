@@ -58,6 +58,8 @@ namespace DRANEVIO
 
             this.UpdateTitle();
             MyHelper.GetScreenScaleRate();
+            // As after the Language command: original records only in the Chinese interface.
+            menuExportOriginRecords.Visibility = (App.DisplaySetting.Language == 0) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void Window_KeyUp(object sender, KeyEventArgs e)

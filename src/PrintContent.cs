@@ -148,16 +148,28 @@ namespace DRANEVIO
             _customItems = null;
             int nStyle = App.CommonOptions.PringtStyle;
             string strFile = Environment.CurrentDirectory + ((int)App.DisplaySetting.Language == 0 ? "\\seldefhead_zh-CN.xml" : "\\seldefhead_en-US.xml");
-            if (nStyle <= 0 || !File.Exists(strFile))
+            if (nStyle <= 0)
                 return;
-            XmlDocument xmlDoc = new XmlDocument();
-            xmlDoc.XmlResolver = null;
-            xmlDoc.Load(strFile);
-            XmlNodeList modes = xmlDoc.SelectNodes("//Mode");
-            if (nStyle > modes.Count)
-                return;
+            XmlNodeList modes = null;
+            if (File.Exists(strFile))
+            {
+                XmlDocument xmlDoc = new XmlDocument();
+                xmlDoc.XmlResolver = null;
+                xmlDoc.Load(strFile);
+                modes = xmlDoc.SelectNodes("//Mode");
+            }
             Dictionary<int, string> dictPara = CReportContents.ReportParameterDictionary();
             Dictionary<int, string> dictValue = CReportContents.ReportValueDictionary(App.AppFile.IsOpen ? App.AppFile : null);
+            if (null == modes || nStyle > modes.Count)
+            {
+                // 所选表头已不在当前语言的文件中(已删除或切换了语言): 改用样式0的固定表头, 取值同 MainWindow
+                App.CommonOptions.PringtStyle = 0;
+                for (int i = 0; i < _defaultItems.Length; i++)
+                {
+                    _defaultItems[i].strValue = dictValue[DefaultKeys[i]];
+                }
+                return;
+            }
             List<CTableItem> lst = new List<CTableItem>();
             foreach (XmlNode node in ((XmlElement)modes[nStyle - 1]).GetElementsByTagName("HeaderItem"))
             {

@@ -15,7 +15,7 @@ namespace Aspose.Cells
     /// <summary>How Workbook.Save writes the file.</summary>
     public enum SaveFormat
     {
-        /// <summary>By the file name's extension: .xls (Excel 97-2003) or .xlsx.</summary>
+        /// <summary>By the file name's extension: .xlsx, otherwise .xls (Excel 97-2003).</summary>
         Auto
     }
 
@@ -73,20 +73,17 @@ namespace Aspose.Cells
             {
                 throw new ArgumentOutOfRangeException("saveFormat");
             }
+            // .xlsx is written as Excel 2007; any other name as .xls (Excel 97-2003), the format the
+            // program's export dialog offers.
             string extension = Path.GetExtension(fileName).ToLowerInvariant();
             IWorkbook book;
-            if (extension == ".xls")
-            {
-                book = new HSSFWorkbook();
-            }
-            else if (extension == ".xlsx")
+            if (extension == ".xlsx")
             {
                 book = new XSSFWorkbook();
             }
             else
             {
-                throw new NotSupportedException("Cannot tell the format from the extension of " + fileName
-                    + "; use .xls or .xlsx.");
+                book = new HSSFWorkbook();
             }
 
             try
