@@ -6,13 +6,13 @@ using Xunit;
 namespace DRANEVIO.Tests
 {
     /// <summary>
-    /// Open, save and save as a survey file; the folder's project and file list (issue 3).
+    /// A temporary folder for the tests' survey files, made through CAppFile.SaveAs.
     /// </summary>
-    public class FileTests : IDisposable
+    public abstract class SurveyFileTestBase : IDisposable
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "dranevio-" + Guid.NewGuid().ToString("N"));
+        protected readonly string _root = Path.Combine(Path.GetTempPath(), "dranevio-" + Guid.NewGuid().ToString("N"));
 
-        public FileTests()
+        protected SurveyFileTestBase()
         {
             Directory.CreateDirectory(_root);
         }
@@ -23,9 +23,10 @@ namespace DRANEVIO.Tests
         }
 
         /// <summary>
-        /// Writes a file logged upward from 10 m to 1 m in 0.5 m steps, the deepest first.
+        /// Writes a file logged upward from 10 m to 1 m in 0.5 m steps, the deepest first, with a
+        /// sediment band 8.5-10 m.
         /// </summary>
-        private static CAppFile MakeFile(string path, string holeNum = "ZK-3号孔")
+        protected static CAppFile MakeFile(string path, string holeNum = "ZK-3号孔")
         {
             CAppFile file = new CAppFile();
             file.ProPara.ProName = "桥梁桩基工程";
@@ -49,7 +50,13 @@ namespace DRANEVIO.Tests
             Assert.True(file.SaveAs(path));
             return file;
         }
+    }
 
+    /// <summary>
+    /// Open, save and save as a survey file; the folder's project and file list (issue 3).
+    /// </summary>
+    public class FileTests : SurveyFileTestBase
+    {
         /// <summary>
         /// A folder whose name holds a backslash: the program splits paths at '\' only, so on
         /// Linux this gives each listed file a name of its own ("P1/x.CZO").

@@ -8,38 +8,16 @@ namespace DRANEVIO.Tests
     /// <summary>
     /// Rules the main view rests on (issue 6): curve picking, table edits, the sediment band.
     /// </summary>
-    public class ViewRulesTests : IDisposable
+    public class ViewRulesTests : SurveyFileTestBase
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "dranevio-view-" + Guid.NewGuid().ToString("N"));
-
-        public ViewRulesTests()
-        {
-            Directory.CreateDirectory(_dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
-
         /// <summary>
         /// Saves a run logged upward from 10 m to 1 m every 0.5 m with a band 8.5-10 m, then opens
         /// it as MainWindow does.
         /// </summary>
         private CAppFile OpenSurvey()
         {
-            CAppFile file = new CAppFile();
-            file.ExpParameter.Holedeep = 12000;
-            file.ExpParameter.InitDepth = 10000;
-            file.ExpParameter.Distance = 500;
-            file.AnalyzedPara.CZBegDepth = 8500;
-            file.AnalyzedPara.CZEndDepth = 10000;
-            for (int depth = 10000; depth >= 1000; depth -= 500)
-            {
-                file.Datas.Add(new SampleData { Depth = depth, Resistivity = depth / 100f, IsValid = true });
-            }
-            string path = Path.Combine(_dir, "hole.CZO");
-            Assert.True(file.SaveAs(path));
+            string path = Path.Combine(_root, "hole.CZO");
+            MakeFile(path);
             CAppFile opened = new CAppFile();
             Assert.True(opened.OpenFile(path));
             return opened;
