@@ -333,9 +333,6 @@ namespace DRANEVIO
 						customvalueTxtBox.IsReadOnly = true;
 					}
 					ShareElement.UpdateTargetData(customvalueTxtBox, TextBox.TextProperty, true);
-					// 名称和取值都自定义时, 输入的名称即基本名称, 打印时按它取值
-					ShareElement.UpdateTargetData(clickTxtName, TextBox.TextProperty, true);
-					UpdateClickedListBoxItemGeneralName();
 				}
 				ShareElement.UpdateTargetData(clickTxtName, TextBox.TextProperty, true);
 				m_bIsUserPutIn = false;

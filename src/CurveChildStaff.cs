@@ -602,12 +602,25 @@ namespace DRANEVIO
 
             // The pixel Y is converted to depth in millimetres and rounded.
             int dptInMm = (int)((pt.Y / _dPixelY + _fminDepth) * 1000 + 0.5);
+            int distanceInMm = App.AppFile.ExpParameter.Distance;
+            int initDepthInMm = App.AppFile.ExpParameter.InitDepth;
+            int backOff = 1;
 
             // The click depth is snapped to the sample grid InitDepth - k*Distance. Example: init
             // 1000, distance 100 and a click at 750 give k=2.5, so k becomes 3 and the depth
-            // becomes 700. Clicks deeper than InitDepth keep their depth, which lies below the
-            // samples, so IndexOf returns -1.
-            dptInMm = App.AppFile.Datas.ToValidDepth(App.AppFile.ExpParameter.InitDepth, App.AppFile.ExpParameter.Distance, dptInMm);
+            // becomes 700. Clicks deeper than InitDepth return -1.
+            int maxNumX = (initDepthInMm - dptInMm * backOff) / distanceInMm; 
+            if (maxNumX < 0)
+            {
+                return -1;
+            }
+
+            if (maxNumX * distanceInMm < initDepthInMm - dptInMm * backOff)
+            {
+                maxNumX++;
+            }
+
+            dptInMm = (initDepthInMm - maxNumX * distanceInMm) * backOff; 
 
             int index = App.AppFile.Datas.IndexOf(dptInMm);
 

@@ -367,7 +367,7 @@ namespace DRANEVIO
         {
             // Thickness is |end − beg| × 0.1, truncated. For example, 1200 and 1535 give 33.5,
             // stored as 33.
-            App.AppFile.ExpParameter.CZPly = ParameterBarNode.SedimentThickness(App.AppFile.AnalyzedPara.CZBegDepth, App.AppFile.AnalyzedPara.CZEndDepth);
+            App.AppFile.ExpParameter.CZPly = (int)(Math.Abs(App.AppFile.AnalyzedPara.CZEndDepth - App.AppFile.AnalyzedPara.CZBegDepth) * 0.1f);
             paraBar.updateBar(false);
         }
 

@@ -36,14 +36,6 @@ namespace DRANEVIO
             get { return _nczPly; }
             set { if (_nczPly != value) { _nczPly = value; OnPropertyChanged("CZPly"); } }
         }
-        /// <summary>
-        /// 沉渣厚度(cm)：沉渣带上下界深度(mm)之差的绝对值乘0.1，截断取整
-        /// </summary>
-        public static int SedimentThickness(int begDepth, int endDepth)
-        {
-            return (int)(System.Math.Abs(endDepth - begDepth) * 0.1f);
-        }
-
         public ParameterBarNode()
         {
 

@@ -100,16 +100,12 @@ namespace DRANEVIO
             return nRows;
         }
 
-        public void UpdateHeaderItemRowSpan(double colWidthPoints)
-        {
-            UpdateHeaderItemRowSpan(colWidthPoints, App.PrintPageInfo.TableFontSize);
-        }
-
         /// <summary>
         /// 单元格文字按列宽换行: 同一表头行的各项取该行所需的最多行数为跨行数, 其后各行依次下移
         /// </summary>
-        public void UpdateHeaderItemRowSpan(double colWidthPoints, double fontSizePoints)
+        public void UpdateHeaderItemRowSpan(double colWidthPoints)
         {
+            double fontSizePoints = App.PrintPageInfo.TableFontSize;
             CTableItem[] items = ArrHeaderTableLItems;
             int nRow = 0;
             for (int i = 0; i < items.Length; )
@@ -154,7 +150,6 @@ namespace DRANEVIO
             if (File.Exists(strFile))
             {
                 XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.XmlResolver = null;
                 xmlDoc.Load(strFile);
                 modes = xmlDoc.SelectNodes("//Mode");
             }

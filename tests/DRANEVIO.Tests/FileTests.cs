@@ -53,7 +53,7 @@ namespace DRANEVIO.Tests
     }
 
     /// <summary>
-    /// Open, save and save as a survey file; the folder's project and file list (issue 3).
+    /// Open, save and save as a survey file; the folder's project and file list.
     /// </summary>
     public class FileTests : SurveyFileTestBase
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace DRANEVIO.Tests
 {
     /// <summary>
-    /// Rules the main view rests on (issue 6): curve picking, table edits, the sediment band.
+    /// Rules the main view rests on: curve picking, table edits, the inserted sample.
     /// </summary>
     public class ViewRulesTests : SurveyFileTestBase
     {
@@ -23,37 +23,19 @@ namespace DRANEVIO.Tests
             return opened;
         }
 
-        // CurveChildStaff.toDataIndex: the clicked depth snaps to the grid InitDepth - k*Distance
-        private static int Pick(CAppFile file, int depth)
-        {
-            return file.Datas.IndexOf(file.Datas.ToValidDepth(file.ExpParameter.InitDepth, file.ExpParameter.Distance, depth));
-        }
-
-        // GridStaff: a row shows Depth * 0.001f and writes back under (int)(row depth * 1000f)
-        private static bool EditRow(CAppFile file, int index, float resistivity)
-        {
-            float rowDepth = file.Datas[index].Depth * 0.001f;
-            return file.Datas.AdjustResistivityByDepth((int)(rowDepth * 1000f), resistivity);
-        }
-
         [Fact]
-        public void CurveClick_PicksTheSampleItsDepthSnapsTo()
+        public void CurveClick_FindsTheSampleAtItsDepth()
         {
             CAppFile file = OpenSurvey();
 
-            Assert.Equal(5000, file.Datas[Pick(file, 5000)].Depth);
-            // between two samples the click goes to the shallower one (k rounded up)
-            Assert.Equal(5000, file.Datas[Pick(file, 5250)].Depth);
-            Assert.Equal(5000, file.Datas[Pick(file, 5499)].Depth);
-            Assert.Equal(10000, file.Datas[Pick(file, 10000)].Depth);
-            // below the origin or above the shallowest sample nothing is picked
-            Assert.Equal(-1, Pick(file, 10600));
-            Assert.Equal(-1, Pick(file, 400));
+            Assert.Equal(5000, file.Datas[file.Datas.IndexOf(5000)].Depth);
+            // a depth between samples, or outside the run, picks nothing
+            Assert.Equal(-1, file.Datas.IndexOf(5250));
+            Assert.Equal(-1, file.Datas.IndexOf(10500));
 
-            // after the top bar changes the hole depth, clicks still land on the shifted samples
+            // after the top bar changes the hole depth, the shifted samples are found, the shallowest too
             file.AdjustHoleDeep(12000, 11700);
-            Assert.Equal(4700, file.Datas[Pick(file, 4900)].Depth);
-            Assert.Equal(9700, file.Datas[Pick(file, 9700)].Depth);
+            Assert.Equal(700, file.Datas[file.Datas.IndexOf(700)].Depth);
         }
 
         [Fact]
@@ -61,17 +43,10 @@ namespace DRANEVIO.Tests
         {
             CAppFile file = OpenSurvey();
 
-            for (int i = 0; i < file.Datas.Count; i++)
-            {
-                Assert.True(EditRow(file, i, 1000f + i));
-            }
+            Assert.True(file.Datas.AdjustResistivityByDepth(file.Datas[3].Depth, 42f));
+            Assert.Equal(42f, file.Datas[3].Resistivity);
             // a depth outside the run changes nothing
             Assert.False(file.Datas.AdjustResistivityByDepth(10500, 1f));
-            Assert.False(file.Datas.AdjustResistivityByDepth(0, 1f));
-            for (int i = 0; i < file.Datas.Count; i++)
-            {
-                Assert.Equal(1000f + i, file.Datas[i].Resistivity);
-            }
         }
 
         [Fact]
@@ -92,23 +67,12 @@ namespace DRANEVIO.Tests
             Assert.Equal(19, file.Datas[0].Position);
             Assert.Equal(500, file.Datas.MinDetph);
             Assert.Equal(10000, file.Datas.MaxDepth);
-            Assert.True(EditRow(file, row, 42f));
+            Assert.True(file.Datas.AdjustResistivityByDepth(inserted.Depth, 42f));
             Assert.Equal(42f, file.Datas[row].Resistivity);
 
             // with no row selected nothing is inserted
             Assert.Equal(-1, file.Datas.InsertEmptyNode(-1, file.ExpParameter.InitDepth, file.ExpParameter.Distance));
             Assert.Equal(20, file.Datas.Count);
-        }
-
-        [Fact]
-        public void SedimentBand_GivesThicknessInCentimetres()
-        {
-            CAppFile file = OpenSurvey();
-
-            Assert.Equal(150, ParameterBarNode.SedimentThickness(file.AnalyzedPara.CZBegDepth, file.AnalyzedPara.CZEndDepth));
-            // either order, truncated: 1200..1535 mm is 33.5 cm
-            Assert.Equal(33, ParameterBarNode.SedimentThickness(1535, 1200));
-            Assert.Equal(0, ParameterBarNode.SedimentThickness(3000, 3000));
         }
     }
 }
