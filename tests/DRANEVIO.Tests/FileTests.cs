@@ -50,6 +50,18 @@ namespace DRANEVIO.Tests
             Assert.True(file.SaveAs(path));
             return file;
         }
+
+        /// <summary>
+        /// Writes that file under the given name and opens it as MainWindow does.
+        /// </summary>
+        protected CAppFile OpenSurvey(string name)
+        {
+            string path = Path.Combine(_root, name);
+            MakeFile(path);
+            CAppFile opened = new CAppFile();
+            Assert.True(opened.OpenFile(path));
+            return opened;
+        }
     }
 
     /// <summary>
@@ -115,9 +127,7 @@ namespace DRANEVIO.Tests
         public void SaveFile_WritesAnalysedResultFileThatOneFileInfoReads()
         {
             string path = Path.Combine(_root, "孔1.CZO");
-            MakeFile(path);
-            CAppFile file = new CAppFile();
-            Assert.True(file.OpenFile(path));
+            CAppFile file = OpenSurvey("孔1.CZO");
 
             Assert.True(file.SaveFile());
 
@@ -139,10 +149,7 @@ namespace DRANEVIO.Tests
         [Fact]
         public void AdjustHoleDeep_ShiftsOriginAndDepthsAndDropsSamplesAboveSurface()
         {
-            string path = Path.Combine(_root, "a.CZO");
-            MakeFile(path);
-            CAppFile file = new CAppFile();
-            Assert.True(file.OpenFile(path));
+            CAppFile file = OpenSurvey("a.CZO");
 
             file.AdjustHoleDeep(12000, 10000);
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using DRANEVIO;
 using Xunit;
 
@@ -10,23 +8,10 @@ namespace DRANEVIO.Tests
     /// </summary>
     public class ViewRulesTests : SurveyFileTestBase
     {
-        /// <summary>
-        /// Saves a run logged upward from 10 m to 1 m every 0.5 m with a band 8.5-10 m, then opens
-        /// it as MainWindow does.
-        /// </summary>
-        private CAppFile OpenSurvey()
-        {
-            string path = Path.Combine(_root, "hole.CZO");
-            MakeFile(path);
-            CAppFile opened = new CAppFile();
-            Assert.True(opened.OpenFile(path));
-            return opened;
-        }
-
         [Fact]
         public void CurveClick_FindsTheSampleAtItsDepth()
         {
-            CAppFile file = OpenSurvey();
+            CAppFile file = OpenSurvey("hole.CZO");
 
             Assert.Equal(5000, file.Datas[file.Datas.IndexOf(5000)].Depth);
             // a depth between samples, or outside the run, picks nothing
@@ -41,7 +26,7 @@ namespace DRANEVIO.Tests
         [Fact]
         public void TableEdit_ChangesTheSampleOfItsRow()
         {
-            CAppFile file = OpenSurvey();
+            CAppFile file = OpenSurvey("hole.CZO");
 
             Assert.True(file.Datas.AdjustResistivityByDepth(file.Datas[3].Depth, 42f));
             Assert.Equal(42f, file.Datas[3].Resistivity);
@@ -52,7 +37,7 @@ namespace DRANEVIO.Tests
         [Fact]
         public void InsertEmptySample_AtSelectedRowGivesAnEditableRow()
         {
-            CAppFile file = OpenSurvey();
+            CAppFile file = OpenSurvey("hole.CZO");
             int row = 4;   // 3 m; the rows start at the shallow end
 
             Assert.Equal(row, file.Datas.InsertEmptyNode(row, file.ExpParameter.InitDepth, file.ExpParameter.Distance));
