@@ -630,13 +630,10 @@ namespace DRANEVIO {
 
         public void UpdateFileInfo(string szfile) {
             for (int i = 0; i < _filelist.Size(); i++) {
-                // The file is matched by path or name. Files before the match are deselected,
-                // files after it keep their state, and with no match all are deselected.
+                // The file is matched by path or name and selected; every other file is deselected.
                 if (szfile == _filelist[i].FilePath || szfile == _filelist[i].FileName) {
                     _filelist[i].GetFileInfo(_filelist[i].FilePath);
                     _filelist[i].IsSelected = true;
-
-                    break;
                 }
                 else {
                     _filelist[i].IsSelected = false;
@@ -651,7 +648,12 @@ namespace DRANEVIO {
 
             System.Xml.XmlDocument xdoc = new System.Xml.XmlDocument();
             xdoc.XmlResolver = null;
-            xdoc.Load(_propath);
+            try {
+                xdoc.Load(_propath);
+            }
+            catch (System.Xml.XmlException) {
+                return false;
+            }
             if (xdoc.HasChildNodes) {
                 bool chkVal = false;
 

@@ -308,10 +308,10 @@ namespace DRANEVIO
                     }
 
                     // Runs with the same value but different lengths, such as "07" against "7",
-                    // are settled at the end by the flag set here.
+                    // are settled at the end by the flag set here: the shorter run comes first.
                     if (lNum.Length != rNum.Length)
                     {
-                        isCFollow = true;
+                        isCFollow = lNum.Length > rNum.Length;
                     }
                 }
                 else
@@ -322,10 +322,11 @@ namespace DRANEVIO
                     }
                 }
 
-                // The left name has no more runs at this point.
+                // The left name has no more runs at this point. When the right name has none either,
+                // the flag settles the order.
                 if (lType == curType)
                 {
-                    if (lChar == rChar && isCFollow)
+                    if (lChar == rChar && isCFollow && rType == curType)
                     {
                         return false;
                     }

@@ -139,7 +139,7 @@ namespace DRANEVIO
             {
                 for (; index < count; index++)
                 {
-                    if (array[index].Equals(item))
+                    if (item.Equals(array[index]))
                     {
                         return index;
                     }

@@ -158,9 +158,7 @@ namespace DRANEVIO
                 if (_nInitDepth != value)
                 {
                     _nInitDepth = value;
-                    // The notice is raised under the name "OriginDeep", not "InitDepth", so
-                    // bindings to InitDepth are not refreshed.
-                    OnPropertyChanged("OriginDeep");
+                    OnPropertyChanged("InitDepth");
                     
                 }
                 

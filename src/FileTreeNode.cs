@@ -87,7 +87,7 @@ namespace DRANEVIO
         /// </summary>
         ~FileTreeNode()
         {
-            if (Children.Count > 0)
+            if (Children != null && Children.Count > 0)
             {
                 Children.Clear();
             }
@@ -154,12 +154,11 @@ namespace DRANEVIO
             return !(_ele1 == _ele2);
         }
         /// <summary>
-        /// Uses the reference hash while Equals compares by name. Equal nodes can therefore hash
-        /// differently, so hash-based lookups by value will not match them.
+        /// Hashes DispayName, which Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (DispayName ?? "").GetHashCode();
         }
         #endregion
         #endregion

@@ -30,15 +30,14 @@ namespace DRANEVIO
             maString2[1] = '.';
             maString2[2] = '.';
             // Example: "5.0.0" gives file source 5, important 0 and minor 0. Each part must parse
-            // as a byte (0 to 255), or byte.Parse throws instead of returning false.
+            // as a byte (0 to 255), or the header is rejected.
             string[] bb = aa[2].Split(maString2, 3);
 
             if (bb == null || bb.Length < 3) return false;
 
             szVersion = aa[2];
-            _fileSourceNum = byte.Parse(bb[0]);
-            _importantNum = byte.Parse(bb[1]);
-            _minorNum = byte.Parse(bb[2]);
+            if (!byte.TryParse(bb[0], out _fileSourceNum) || !byte.TryParse(bb[1], out _importantNum)
+                || !byte.TryParse(bb[2], out _minorNum)) return false;
             // The header is zero-padded to 40 bytes, so trailing NULs are trimmed off the date.
             if (aa.Length > 3) szDate = aa[3].TrimEnd('\0');
 

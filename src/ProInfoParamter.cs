@@ -59,36 +59,34 @@ namespace DRANEVIO
 
             //首先用空格填充文件头
             ArrayInitialize.memset(bytes, (byte)' ', Segmentlength);
+            // The date and time are padded with '\0', which Initialized trims.
+            Array.Clear(bytes, 400, 18);
 
             if (_proname != null)
             {
-                // Length is not checked. Text longer than 80 bytes overwrites the next field, or
-                // throws when it runs past the buffer.
-                Encoding.GetEncoding("gb2312").GetBytes(_proname, 0, _proname.Length, bytes, 0);
+                PutText(Encoding.GetEncoding("gb2312"), _proname, bytes, 0, 80);
             }
 
             if (_holenum != null)
             {
-                Encoding.GetEncoding("gb2312").GetBytes(_holenum, 0, _holenum.Length, bytes, 80);
+                PutText(Encoding.GetEncoding("gb2312"), _holenum, bytes, 80, 80);
             }
             if (_detectUnit != null)
             {
-                Encoding.GetEncoding("gb2312").GetBytes(_detectUnit, 0, _detectUnit.Length, bytes, 160);
+                PutText(Encoding.GetEncoding("gb2312"), _detectUnit, bytes, 160, 80);
             }
             if (_constructUnit != null)
             {
-                Encoding.GetEncoding("gb2312").GetBytes(_constructUnit, 0, _constructUnit.Length, bytes, 240);
+                PutText(Encoding.GetEncoding("gb2312"), _constructUnit, bytes, 240, 80);
             }
             if (_detectPerson != null)
             {
-                Encoding.GetEncoding("gb2312").GetBytes(_detectPerson, 0, _detectPerson.Length, bytes, 320);
+                PutText(Encoding.GetEncoding("gb2312"), _detectPerson, bytes, 320, 80);
             }
 
             if (_detectdate != null)
             {
-                // A string shorter than 10 bytes leaves space padding, not '\0', so trailing
-                // spaces survive the next read.
-                Encoding.UTF8.GetBytes(_detectdate, 0, _detectdate.Length, bytes, 400);
+                PutText(Encoding.UTF8, _detectdate, bytes, 400, 10);
             }
             else
             {
@@ -97,7 +95,7 @@ namespace DRANEVIO
 
             if (_detecttime != null)
             {
-                Encoding.UTF8.GetBytes(_detecttime, 0, _detecttime.Length, bytes, 410);
+                PutText(Encoding.UTF8, _detecttime, bytes, 410, 8);
             }
             else
             {
@@ -105,6 +103,19 @@ namespace DRANEVIO
             }
 
             return Segmentlength;
+        }
+
+        /// <summary>
+        /// Writes text into its slot of the given length, cut after the last whole character that fits.
+        /// </summary>
+        private static void PutText(Encoding encoding, string text, byte[] bytes, int offset, int length)
+        {
+            int count = text.Length;
+            while (encoding.GetByteCount(text.Substring(0, count)) > length)
+            {
+                count--;
+            }
+            encoding.GetBytes(text, 0, count, bytes, offset);
         }
 
         public void setDefault()

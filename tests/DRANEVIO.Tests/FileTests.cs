@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using DRANEVIO;
 using Xunit;
 
@@ -124,6 +126,20 @@ namespace DRANEVIO.Tests
         }
 
         [Fact]
+        public void SaveAs_CutsTooLongTextToItsOwnField()
+        {
+            string path = Path.Combine(_root, "long.CZO");
+            CAppFile file = MakeFile(path);
+            file.ProPara.ProName = new string('桥', 60);   // 120 GB2312 bytes in an 80-byte field
+            Assert.True(file.SaveAs(path));
+
+            CAppFile opened = new CAppFile();
+            Assert.True(opened.OpenFile(path));
+            Assert.Equal(new string('桥', 40), opened.ProPara.ProName);
+            Assert.Equal("ZK-3号孔", opened.ProPara.Holenum);
+        }
+
+        [Fact]
         public void SaveFile_WritesAnalysedResultFileThatOneFileInfoReads()
         {
             string path = Path.Combine(_root, "孔1.CZO");
@@ -150,11 +166,14 @@ namespace DRANEVIO.Tests
         public void AdjustHoleDeep_ShiftsOriginAndDepthsAndDropsSamplesAboveSurface()
         {
             CAppFile file = OpenSurvey("a.CZO");
+            List<string> changed = new List<string>();
+            file.ExpParameter.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
 
             file.AdjustHoleDeep(12000, 10000);
 
             // 1000 and 1500 would lie above the surface; 2000 becomes 0.
             Assert.Equal(8000, file.ExpParameter.InitDepth);
+            Assert.Contains("InitDepth", changed);
             Assert.Equal(17, file.Datas.Count);
             Assert.True(file.Datas.IsValid);
             Assert.Equal(0, file.Datas.MinDetph);
@@ -234,6 +253,8 @@ namespace DRANEVIO.Tests
 
             CFileProject reopened = new CFileProject();
             Assert.False(reopened.IsProjectFile(Path.Combine(_root, "none.xml")));
+            File.WriteAllText(Path.Combine(_root, "text.xml"), "not a project");
+            Assert.False(reopened.IsProjectFile(Path.Combine(_root, "text.xml")));
             Assert.True(reopened.IsProjectFile(proPath));
             reopened.OpenProjectFile(proPath);
 
@@ -261,6 +282,14 @@ namespace DRANEVIO.Tests
             }
             list.Sort(FileSortType.SORTBYNAME);
             Assert.Equal(new[] { "3x", "12", "a", "a2b", "b9", "b10" }, list.FileLst.ConvertAll(f => f.FileName));
+            // runs of one value but other lengths: the shorter first, whichever way round they come
+            foreach (string[] names in new[] { new[] { "a7b", "a07", "a7" }, new[] { "a7", "a07", "a7b" } })
+            {
+                list = new DRGFileList();
+                Array.ForEach(names, name => list.PushBack(Info(name)));
+                list.Sort(FileSortType.SORTBYNAME);
+                Assert.Equal(new[] { "a7", "a07", "a7b" }, list.FileLst.ConvertAll(f => f.FileName));
+            }
 
             list = new DRGFileList();
             list.PushBack(Info("x", "2016-10-08", "10:00:00"));
@@ -270,6 +299,21 @@ namespace DRANEVIO.Tests
             Assert.Equal(new[] { "z", "y", "x" }, list.FileLst.ConvertAll(f => f.FileName));
             list.Sort(FileSortType.SORTBYTIME);
             Assert.Equal(new[] { "z", "y", "x" }, list.FileLst.ConvertAll(f => f.FileName));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void DropTreeNodeWithoutChildren()
+        {
+            new FileTreeNode().Children = null;
+        }
+
+        [Fact]
+        public void FileTreeNode_WithoutChildrenIsFinalizedQuietly()
+        {
+            // a finalizer that throws ends the whole process
+            DropTreeNodeWithoutChildren();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }
