@@ -15,9 +15,9 @@ namespace DRANEVIO
     {
         private bool bFirst = true;
 
-        private static ValueChangedHandler _selectedIndexEventChanged = null;
+        private ValueChangedHandler _selectedIndexEventChanged = null;
 
-        private static ValueChangedHandler _sedimentThicknessEventChanged = null;
+        private ValueChangedHandler _sedimentThicknessEventChanged = null;
 
         public static double BlankWidth
         {
@@ -304,11 +304,11 @@ namespace DRANEVIO
         {
             add
             {
-                _selectedIndexEventChanged += new ValueChangedHandler(value);
+                _selectedIndexEventChanged += value;
             }
             remove
             {
-                _selectedIndexEventChanged -= new ValueChangedHandler(value);
+                _selectedIndexEventChanged -= value;
             }
         }
 
@@ -319,11 +319,11 @@ namespace DRANEVIO
         {
             add
             {
-                _sedimentThicknessEventChanged += new ValueChangedHandler(value);
+                _sedimentThicknessEventChanged += value;
             }
             remove
             {
-                _sedimentThicknessEventChanged -= new ValueChangedHandler(value);
+                _sedimentThicknessEventChanged -= value;
             }
         }
 

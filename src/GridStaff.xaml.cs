@@ -57,28 +57,28 @@ namespace DRANEVIO
         ListViewItem _curListViewItem = null;//当前ListViewItem
         ContextMenu _contextMenu = null;
         /// <summary>
-        /// The backing events are static. Every subscriber is therefore raised by whichever
-        /// GridStaff instance fires.
+        /// The backing events belong to this instance and hold the subscribers' own delegates, so
+        /// a handler can be removed the way it was added.
         /// </summary>
-        private static event ValueChangedHandler _selectedIndexChanged;
+        private event ValueChangedHandler _selectedIndexChanged;
         public event ValueChangedHandler GridSelectedIndexChanged
         {
-            add { _selectedIndexChanged += value.Invoke; }
-            remove { _selectedIndexChanged -= value.Invoke; }
+            add { _selectedIndexChanged += value; }
+            remove { _selectedIndexChanged -= value; }
         }
 
-        private static event UpdateViewHandler _updateViewEvent;
+        private event UpdateViewHandler _updateViewEvent;
         public event UpdateViewHandler UpdateView
         {
-            add { _updateViewEvent += value.Invoke; }
-            remove { _updateViewEvent -= value.Invoke; }
+            add { _updateViewEvent += value; }
+            remove { _updateViewEvent -= value; }
         }
 
-        private static event Value2ChangedHandler _BegSedimentThicknessEvent;
+        private event Value2ChangedHandler _BegSedimentThicknessEvent;
         public event Value2ChangedHandler BegSedimentThicknessChanged
         {
-            add { _BegSedimentThicknessEvent += value.Invoke; }
-            remove { _BegSedimentThicknessEvent -= value.Invoke; }
+            add { _BegSedimentThicknessEvent += value; }
+            remove { _BegSedimentThicknessEvent -= value; }
         }
         public GridStaff()
         {
