@@ -90,14 +90,14 @@ namespace DRANEVIO
             topInfoGrid.DataContext = _proNode;
         }
         /// <summary>
-        /// The field is static, so handlers added through any TopInfoBar are stored once and shared
-        /// by all instances.
+        /// The field belongs to this instance and holds the subscribers' own delegates, so a handler
+        /// can be removed the way it was added.
         /// </summary>
-        private static ValueChangedHandler _holeDepthChangedEventChanged;
+        private ValueChangedHandler _holeDepthChangedEventChanged;
         public event ValueChangedHandler HoleDepthChanged
         {
-            add { _holeDepthChangedEventChanged += new ValueChangedHandler(value); }
-            remove { _holeDepthChangedEventChanged -= new ValueChangedHandler(value); }
+            add { _holeDepthChangedEventChanged += value; }
+            remove { _holeDepthChangedEventChanged -= value; }
         }
 
         /// <summary>
