@@ -366,8 +366,9 @@ namespace DRANEVIO
             _fmaxDepth = maxDepth;
 
             // An empty or inverted depth range, or a zero resistivity scale, would make the pixel
-            // scales divide by zero.
-            if (_fminDepth == _fmaxDepth || _fminDepth > _fmaxDepth || maxResistvity == 0.0F)
+            // scales divide by zero. A control no larger than its margins has no bitmap to draw.
+            if (_fminDepth == _fmaxDepth || _fminDepth > _fmaxDepth || maxResistvity == 0.0F ||
+                _nBitmapWidth <= 0 || _nBitmapHeight <= 0)
             {
                 return false;
             }
