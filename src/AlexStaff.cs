@@ -709,8 +709,6 @@ namespace DRANEVIO
             for (int i = 0; i <= _bigcellcount; i++)
             {
                 sY = i * tmpMoveY + ScreenYPos;
-                if (dOffsetY < 0)
-                    dOffsetY = 0;
                 double X1 = this.StaffOrientation == StaffOrientation.Vertocal ? sY : sX;
                 DrawSmallRuler(drawingcontext, pen, X1, tmpMoveY);
                 {
@@ -721,6 +719,8 @@ namespace DRANEVIO
 
                     sY -= _dVisibleY1;
                     dOffsetY = sY - smallLabelSpacing / 2;
+                    if (dOffsetY < 0)
+                        dOffsetY = 0;
 
                     //定义横线宽度
                     drawingcontext.DrawLine(pen, new Point(sX, sY), new Point(sX + _pixelbigcell, sY));
@@ -1033,15 +1033,12 @@ namespace DRANEVIO
                 FlowDirection direction = (this.RulerValueOrientation == RulerValueOrientation.Des) ?
                     System.Windows.FlowDirection.RightToLeft : System.Windows.FlowDirection.LeftToRight;
 
-                // Only cells 1 and 3 get computed values; every other cell from 2 upward shows
-                // GraduationBeg. With 10 cells, 0..100 and step 20, cell 1 shows 80 and cell 3
-                // shows -40.
-                if (i == 1)
+                // GraduationBeg sits at the centre cell. With 10 cells, 0..100 and step 20, Asc
+                // runs -80..80 from cell 1 to cell 9 and Des runs 80..-80.
+                if (this.RulerValueOrientation == RulerValueOrientation.Des)
                     offsetY = GraduationEnd - i * dStep;
-                else if (i == 3)
-                    offsetY = (i - _bigcellcount / 2) * dStep;
                 else
-                    offsetY = GraduationBeg;
+                    offsetY = GraduationBeg + (i - _bigcellcount / 2) * dStep;
 
 
                 if (this.StaffOrientation == StaffOrientation.Horize)
