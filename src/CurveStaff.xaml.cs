@@ -24,6 +24,7 @@ namespace DRANEVIO {
                 float maxDepth = (float)App.AppFile.Datas.MaxDepth * 0.001f;
                 float maxRho = App.CommonOptions.CurrentResistivityRange;
                 curveChild.updateCurve(0, maxDepth, maxRho);
+                leftAlex.GraduationBeg = 0;
                 leftAlex.GraduationEnd = maxDepth;
                 // The tick step uses the same 1/1000 scale as the depth, e.g. a Distance of 500
                 // gives a step of 0.5.
