@@ -43,6 +43,7 @@ namespace DRANEVIO
 
                 // layout保存路径判断及创建
                 string sFolderPath = App.WorkingDir + "\\Layout";
+                _layoutFileName = sFolderPath + "\\defaultLayout.xml";
 
                 // If the folder is missing and cannot be made, the name is cleared so the initial
                 // layout is not saved.
