@@ -32,7 +32,7 @@ namespace DRANEVIO
             this.Closed += delegate(object s, EventArgs ev)
             {
                 showClockFaceStoryboard.Stop(this);
-                hideClockFaceStoryboard.Begin(this);
+                hideClockFaceStoryboard.Stop(this);
             };
             this.tbPrompt.Text = Prompt;
             showClockFaceStoryboard.Begin(this);
