@@ -158,9 +158,8 @@ namespace DRANEVIO
                 WritePageOnFooter();
                 if (App.PrintPageInfo.IsCheckFoot && !string.IsNullOrEmpty(App.PrintPageInfo.FootContent))
                 {
-                    // The footer text goes after a section break, so it is placed in a new section
-                    // and not beside the page number.
-                    builder.InsertBreak(BreakType.SectionBreakNewPage);
+                    // The footer text goes into its own paragraph below the page number.
+                    builder.InsertParagraph();
                     builder.ParagraphFormat.Alignment = IntConvertAlignment(App.PrintPageInfo.FootPosIndex);
                     builder.Write(App.PrintPageInfo.FootContent);
                 }
