@@ -112,7 +112,7 @@ namespace DRANEVIO
             }
 
             //3.页脚部分
-            if (App.PrintPageInfo.IsCheckFoot)
+            if (App.PrintPageInfo.IsCheckFoot && App.PrintPageInfo.FootContent != null)
             {
                 pageFootV = new DrawingVisual();
                 using (DrawingContext ctx = pageFootV.RenderOpen())
@@ -142,8 +142,8 @@ namespace DRANEVIO
             ContainerVisual pagecontentV = new ContainerVisual();
             pagecontentV.Children.Add(page.Visual);
             newpage.Children.Add(pagecontentV);
-            // A visual is added only when its option is set. A header that is checked but has null
-            // content leaves pageHeadV null.
+            // A visual is added only when its option is set. A header or footer that is checked but
+            // has null content leaves its visual null.
             if (App.PrintPageInfo.IsCheckHead)
             {
                 newpage.Children.Add(pageHeadV);
