@@ -146,7 +146,10 @@ namespace DRANEVIO
                 {
                     Aspose.Words.Tables.Cell cell2 = this.GetCell(table,
                         szTableItems[index].nRow, szTableItems[index].nCol + 1);
+                    // The span loop may have moved cell; the merge starts at the item's cell.
+                    cell = this.GetCell(table, szTableItems[index].nRow, szTableItems[index].nCol);
                     cell.CellFormat.HorizontalMerge = CellMerge.First;
+                    cell2.CellFormat.HorizontalMerge = CellMerge.Previous;
 
                     for (int count = 1; count < 2; count++)
                     {
