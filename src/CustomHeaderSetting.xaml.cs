@@ -114,6 +114,8 @@ namespace DRANEVIO
             // The list is only appended after the file write succeeds, so list order stays the
             // same as the order of Mode elements in the file.
             this.ModeNameLst.Add(dlg.ModeName);
+            // The page now holds the layout just saved.
+            this.m_strEditNodeName = dlg.ModeName;
             if(Visibility.Visible != this.cmbBoxHeaderName.Visibility)
             {
                 RecentHeaderVisible(Visibility.Visible);
