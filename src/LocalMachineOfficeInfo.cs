@@ -127,7 +127,7 @@ namespace DRANEVIO
         {
             if(rkApp == null)
                 return false;
-            bool bRet = true;
+            bool bRet = false;
             RegistryKey rkRoot = QuerySubKey(rkApp,"InstallRoot");
             if(rkRoot != null)
             {
