@@ -70,10 +70,10 @@ namespace DRANEVIO
                 if (i < (MaxButtonCount-2))
                 {
                     // Dictionary keys are read as 0..Count-1. With fewer than 12 parameters the
-                    // loop ends here, so the last two buttons are not added either.
+                    // missing slots are skipped; the last two buttons are still added.
                     if (i>= dictParameter.Count)
                     {
-                        break;
+                        continue;
                     }
                     btn.Content = dictParameter[i];
                 }
