@@ -393,15 +393,14 @@ namespace DRANEVIO
             valueIndex--;
             if (String.IsNullOrEmpty(strClickOld) || String.IsNullOrEmpty(text))
                 return;
-            // Picking the label the cell already has is a no-op. Without this check, the duplicate
-            // search below would find the cell itself.
+            // Picking the label the cell already has is a no-op.
             if (strClickOld == text)
                 return;
-            // Searches every column, including the clicked cell. A match on either the shown label
+            // Searches every column, skipping the clicked cell. A match on either the shown label
             // or the base label counts.
-            if (FindItemName(0, text) != -1 ||
-                FindItemName(1, text) != -1 ||
-                FindItemName(2, text) != -1)
+            if (FindItemName(0, text, true) != -1 ||
+                FindItemName(1, text, true) != -1 ||
+                FindItemName(2, text, true) != -1)
             {
                 MyHelper.ShowPromptMessage(String.Format(CLanguageHelper.FromResourceDictionary("MessageBox.PersonalTableHeader.ItemExist"), text));
                 RemoveExceptionMark();

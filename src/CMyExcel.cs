@@ -157,10 +157,12 @@ namespace DRANEVIO
             if (LocalMachineOfficeInfo.IsInstallExcel() ||
                 LocalMachineOfficeInfo.IsInstallEt())
             {
-                Process kProcess = new Process();
-                kProcess.StartInfo.FileName = strExcel;
-                kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
-                kProcess.Start();
+                using (Process kProcess = new Process())
+                {
+                    kProcess.StartInfo.FileName = strExcel;
+                    kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
+                    kProcess.Start();
+                }
             }
         }
     }

@@ -339,10 +339,12 @@ namespace DRANEVIO
         {
             if (LocalMachineOfficeInfo.IsInstallWord() || LocalMachineOfficeInfo.IsInstallWPS())
             {
-                Process kProcess = new Process();
-                kProcess.StartInfo.FileName = wordPath;
-                kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
-                kProcess.Start();
+                using (Process kProcess = new Process())
+                {
+                    kProcess.StartInfo.FileName = wordPath;
+                    kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
+                    kProcess.Start();
+                }
             }
         }
 

@@ -350,7 +350,7 @@ namespace DRANEVIO
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Exactly;
 
             _tableStyle.Font.Size = (App.PrintPageInfo.TableFontSize);
-            _tableStyle.Font.Name = App.PrintPageInfo.TitleFontFamily;//中文
+            _tableStyle.Font.Name = App.PrintPageInfo.TableFontFamily;//中文
             _tableStyle.Font.NameAscii = "Times New Roman";//英文
         }
     }

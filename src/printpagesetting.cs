@@ -839,9 +839,9 @@ namespace DRANEVIO
             bool? result = printDlg.ShowDialog();
             if (result == true)
             {
-               // Only the chosen queue's description is kept; the other choices in the dialog are
+               // Only the chosen queue's name is kept; the other choices in the dialog are
                // not stored.
-               PrinterName = printDlg.PrintQueue.Description;
+               PrinterName = printDlg.PrintQueue.FullName;
             }
         }
 
@@ -851,6 +851,7 @@ namespace DRANEVIO
             // A new System.Drawing PrintDocument starts on the system default printer, so the box
             // shows that printer until another is chosen.
             PrinterName = printDoc.PrinterSettings.PrinterName;
+            printDoc.Dispose();
             // One-way binding, so the read-only box follows PrinterName.
             Binding usernameBinding = new Binding("PrinterName")
             {
