@@ -160,6 +160,8 @@ namespace DRANEVIO
                 using (Process kProcess = new Process())
                 {
                     kProcess.StartInfo.FileName = strExcel;
+                    // A document opens through the shell; .NET no longer uses it by default.
+                    kProcess.StartInfo.UseShellExecute = true;
                     kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
                     kProcess.Start();
                 }

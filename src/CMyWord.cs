@@ -342,6 +342,8 @@ namespace DRANEVIO
                 using (Process kProcess = new Process())
                 {
                     kProcess.StartInfo.FileName = wordPath;
+                    // A document opens through the shell; .NET no longer uses it by default.
+                    kProcess.StartInfo.UseShellExecute = true;
                     kProcess.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
                     kProcess.Start();
                 }
