@@ -126,7 +126,7 @@ namespace DRANEVIO
             {
                 // Waits in 100 ms steps while paused. A stop requested during the pause is checked
                 // right after.
-                while (_shouldPause)
+                while (_shouldPause && !_shouldStop)
                 {
                     _state = eWSThreadState.THREAD_PAUSE;
                     System.Threading.Thread.Sleep(100);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using DRANEVIO;
 using Xunit;
 
@@ -34,6 +35,9 @@ namespace DRANEVIO.Tests
             return server;
         }
 
+        private static readonly MethodInfo RunMethod =
+            typeof(CWSThread).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Instance);
+
         [Fact]
         public void WrongPasswordEndsWithTheLoginMessage()
         {
@@ -61,6 +65,21 @@ namespace DRANEVIO.Tests
                     server.Kill();
                 }
             }
+        }
+
+        [Fact]
+        public void StopEndsAPausedRun()
+        {
+            CWSThread thread = new CWSThread(new CAnchorUploadWS());
+            thread.RequestPause();
+            // Start cannot run here (it asks for an STA thread), so Run runs on a thread of its own.
+            Thread worker = new Thread(delegate() { RunMethod.Invoke(thread, new object[] { null }); });
+            worker.IsBackground = true;
+            worker.Start();
+            Assert.True(SpinWait.SpinUntil(() => thread.GetState() == CWSThread.eWSThreadState.THREAD_PAUSE, 5000));
+
+            thread.RequestStop();
+            Assert.True(worker.Join(5000));
         }
     }
 }
