@@ -85,7 +85,7 @@ namespace DRANEVIO
 
         /// <summary>
         /// Resumes a paused run while a thread exists and no stop was requested. Otherwise it stops
-        /// the control, waits 100 ms and starts a fresh run.
+        /// the control, waits for the earlier run to end and starts a fresh run.
         /// </summary>
         public void Start()
         {
@@ -97,6 +97,11 @@ namespace DRANEVIO
             {
                 RequestStop();
                 System.Threading.Thread.Sleep(100);
+                // The earlier run must end before the flags are reset for a new one.
+                if (_workThread != null)
+                {
+                    _workThread.Join();
+                }
                 _workThread = null;
                 _shouldPause = false;
                 _shouldStop = false;
