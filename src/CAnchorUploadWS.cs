@@ -61,7 +61,7 @@ namespace DRANEVIO
         private Analysisdata m_analysisdata;
 
         //事件处理
-        private static event UploadReturnMsgHandler OnReturnMsgEvent = null;
+        private event UploadReturnMsgHandler OnReturnMsgEvent = null;
         public event UploadReturnMsgHandler ReturnParam
         {
             add { OnReturnMsgEvent += new UploadReturnMsgHandler(value); }

@@ -42,11 +42,7 @@ namespace DRANEVIO
         private Thread _workThread;
 
         // 定义事件返回的处理器原形，返回信息到调用者
-        private static event UploadReturnMsgHandler OnReturnEvent;
-        /// <summary>
-        /// The backing event is static, so handlers added through any instance receive the end
-        /// message of every instance.
-        /// </summary>
+        private event UploadReturnMsgHandler OnReturnEvent;
         public event UploadReturnMsgHandler ReturnParam
         {
             add { OnReturnEvent += value.Invoke; }

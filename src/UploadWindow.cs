@@ -183,8 +183,7 @@ namespace DRANEVIO
             YesButton.Visibility = System.Windows.Visibility.Collapsed;
             NoButton.Visibility = System.Windows.Visibility.Collapsed;
 
-            // Both the control and the thread report through OnReturnMsg. The thread's event is
-            // static and shared by all windows.
+            // Both the control and the thread report through OnReturnMsg.
             _uploadCtrl = new CAnchorUploadWS();
             _uploadCtrl.ReturnParam += OnReturnMsg;
             _uploadTread = new CWSThread(_uploadCtrl);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -38,6 +39,21 @@ namespace DRANEVIO.Tests
         private static readonly MethodInfo RunMethod =
             typeof(CWSThread).GetMethod("Run", BindingFlags.NonPublic | BindingFlags.Instance);
 
+        /// <summary>
+        /// A control for user/password at baseUrl. SetValue reads the open file through App (WPF);
+        /// the login comes first, so an empty basic-info block is enough.
+        /// </summary>
+        private static CAnchorUploadWS NewControl(string baseUrl, string password)
+        {
+            CAnchorUploadWS ws = new CAnchorUploadWS();
+            typeof(CAnchorUploadWS).GetField("m_basicinfo", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(ws, new Basicinfo());
+            ws.BaseUrl = baseUrl;
+            ws.User = "user";
+            ws.PassWord = password;
+            return ws;
+        }
+
         [Fact]
         public void WrongPasswordEndsWithTheLoginMessage()
         {
@@ -46,19 +62,37 @@ namespace DRANEVIO.Tests
             {
                 try
                 {
-                    CAnchorUploadWS ws = new CAnchorUploadWS();
-                    // SetValue reads the open file through App (WPF); the login comes first, so an
-                    // empty basic-info block is enough here.
-                    typeof(CAnchorUploadWS).GetField("m_basicinfo", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .SetValue(ws, new Basicinfo());
-                    ws.BaseUrl = baseUrl;
-                    ws.User = "user";
-                    ws.PassWord = "wrong";
+                    CAnchorUploadWS ws = NewControl(baseUrl, "wrong");
                     string message = null;
                     ws.ReturnParam += delegate(string s) { message = s; };
 
                     Assert.Equal(CAnchorUploadWS.eUpLoadRes.RES_SEND_FAILED, ws.Send());
                     Assert.Equal("上传异常:调用登录接口异常，错误原因：登录账号、密码错误", message);
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+
+        [Fact]
+        public void MessagesReachOnlyTheSendersSubscribers()
+        {
+            string baseUrl;
+            using (Process server = StartServer(out baseUrl))
+            {
+                try
+                {
+                    // The handlers of an upload window closed earlier.
+                    List<string> old = new List<string>();
+                    CAnchorUploadWS oldWs = NewControl(baseUrl, "wrong");
+                    oldWs.ReturnParam += delegate(string s) { old.Add(s); };
+                    new CWSThread(oldWs).ReturnParam += delegate(string s) { old.Add(s); };
+
+                    CAnchorUploadWS ws = NewControl(baseUrl, "wrong");
+                    RunMethod.Invoke(new CWSThread(ws), new object[] { ws });
+                    Assert.Empty(old);
                 }
                 finally
                 {
