@@ -80,7 +80,7 @@ namespace DRANEVIO
             return _strLastError;
         }
 
-        private bool _requestStop = false;
+        private volatile bool _requestStop = false;
 
         public void RequestStop()
         {
@@ -223,6 +223,7 @@ namespace DRANEVIO
                 return false;
             }
 
+            if (_requestStop) return false;
             //调用基本数据接口
             HttpWebRequest requestBasicinfo = WebRequest.Create(u_sedimentBasicinfo) as HttpWebRequest;
             requestBasicinfo.Method = "POST";
@@ -272,6 +273,7 @@ namespace DRANEVIO
                 return false;
             }
 
+            if (_requestStop) return false;
             //调用采样接口
             HttpWebRequest requestPoint = WebRequest.Create(u_sedimentPointsdata) as HttpWebRequest;
             requestPoint.Method = "POST";
@@ -312,11 +314,12 @@ namespace DRANEVIO
             string sReturnCodePoints = ReadReturnCode(resultPoints.code);
             if (sReturnCodePoints != "成功")
             {
-                _strLastError = "上传异常:调用采样数据接口异常，错误原因：" + sReturnCodePoints + "  具体原因：" + resultBasicinfo.msg;
+                _strLastError = "上传异常:调用采样数据接口异常，错误原因：" + sReturnCodePoints + "  具体原因：" + resultPoints.msg;
                 return false;
                 }
 
 
+            if (_requestStop) return false;
 			//调用曲线分析接口
             HttpWebRequest requestAnalysis = WebRequest.Create(u_sedimentAnalysisdata) as HttpWebRequest;
             requestAnalysis.Method = "POST";
@@ -357,7 +360,7 @@ namespace DRANEVIO
             string sReturnCodeAnalysis = ReadReturnCode(resultAnalysis.code);
             if (sReturnCodeAnalysis != "成功")
             {
-                _strLastError = "上传异常:调用分析数据接口异常，错误原因：" + sReturnCodeAnalysis + "  具体原因：" + resultBasicinfo.msg;
+                _strLastError = "上传异常:调用分析数据接口异常，错误原因：" + sReturnCodeAnalysis + "  具体原因：" + resultAnalysis.msg;
                 return false;
             }
 
