@@ -111,7 +111,7 @@ namespace DRANEVIO
         private static void PutText(Encoding encoding, string text, byte[] bytes, int offset, int length)
         {
             int count = text.Length;
-            while (encoding.GetByteCount(text.Substring(0, count)) > length)
+            while (encoding.GetByteCount(text, 0, count) > length)
             {
                 count--;
             }
