@@ -176,7 +176,7 @@ namespace DRANEVIO
             PrintContent    = new PrintContent();
             WorkingDir      = Environment.CurrentDirectory;
             // Print settings are read after WorkingDir is set.
-            SystemSetData   = CSystemSetData.ReadPrintConfig();
+            SystemSetData   = CSystemSetData.ReadOptionConfig();
             PrintContent.UpdateLanguage();
             PrintPageInfo.UpdateLanguage();
             DisplaySetting.UpdateLanguage();

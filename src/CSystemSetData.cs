@@ -26,7 +26,7 @@ namespace DRANEVIO
         /// <summary>
         /// 读取设置；文件不存在或无法读取时返回默认设置
         /// </summary>
-        public static CSystemSetData ReadPrintConfig()
+        public static CSystemSetData ReadOptionConfig()
         {
             CSystemSetData data = new CSystemSetData();
             if (!File.Exists(ConfigFilePath))
