@@ -213,7 +213,7 @@ namespace DRANEVIO
             }
 
             //读取token值
-            string token = (resultUserLogin.data != null && resultUserLogin.data.token != null) ? resultUserLogin.data.token.ToString() : "";
+            string token = (resultUserLogin.data != null && resultUserLogin.data.token != null) ? resultUserLogin.data.token : "";
 
             //判断登录是否成功
             string sReturnCode = ReadReturnCode(resultUserLogin.code);

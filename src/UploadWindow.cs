@@ -39,10 +39,10 @@ namespace DRANEVIO
             else
             {
                 string strUser, strPassWord, strSerialNumber, strDeveceNumber;
-                strUser = txtUser.Text.ToString().Trim();
-                strPassWord = txtPassWord.Text.ToString().Trim();
-                strSerialNumber = txtSerial.Text.ToString().Trim();
-                strDeveceNumber = txtDevece.Text.ToString().Trim();
+                strUser = txtUser.Text.Trim();
+                strPassWord = txtPassWord.Text.Trim();
+                strSerialNumber = txtSerial.Text.Trim();
+                strDeveceNumber = txtDevece.Text.Trim();
 
                 // All four fields must be non-empty after trimming. Otherwise nothing is saved or
                 // sent.
