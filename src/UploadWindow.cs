@@ -108,7 +108,7 @@ namespace DRANEVIO
         {
             // Waits only when an upload was started and has neither ended nor been stopped from
             // the button.
-            if (_bThreadAbout == false)
+            if (!_bThreadAbout)
             {
                 if (_uploadTread != null)
                 {
