@@ -116,7 +116,7 @@ namespace DRANEVIO
                 Pointsdata pd = new Pointsdata();
                 pd.length = 0;
                 pd.angle = Convert.ToDouble((datas[nIndex].Depth/1000.0).ToString("0.00"));
-                pd.pressure = Convert.ToDouble((datas[nIndex].Resistivity).ToString("0.00"));
+                pd.pressure = Convert.ToDouble(datas[nIndex].Resistivity.ToString("0.00"));
                 m_pointsdataInfo.pointsData.Add(pd);
             }
 
