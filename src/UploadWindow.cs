@@ -14,7 +14,7 @@ namespace DRANEVIO
         /// <summary>
         /// 线程
         /// </summary>
-        private CWSThread _uploadTread;
+        private CWSThread _uploadThread;
         /// <summary>
         /// 标记线程是否结束
         /// </summary>
@@ -34,7 +34,7 @@ namespace DRANEVIO
             if(btnTranslate.Content as String == "停止")
             {
                 _bThreadAbout = true;
-                _uploadTread.RequestStop();
+                _uploadThread.RequestStop();
             }
             else
             {
@@ -70,7 +70,7 @@ namespace DRANEVIO
                 EnablePartControl(false);
                 btnTranslate.Content = "停止";
                 _bThreadAbout = false;
-                _uploadTread.Start();
+                _uploadThread.Start();
             }
         }
         /// <summary>
@@ -110,15 +110,15 @@ namespace DRANEVIO
             // the button.
             if (!_bThreadAbout)
             {
-                if (_uploadTread != null)
+                if (_uploadThread != null)
                 {
-                    if (_uploadTread.GetState() != CWSThread.eWSThreadState.THREAD_FINISHED)
+                    if (_uploadThread.GetState() != CWSThread.eWSThreadState.THREAD_FINISHED)
                     {
                         // 有粘连风险
-                        _uploadTread.RequestStop();
+                        _uploadThread.RequestStop();
                         // Blocks the closing UI thread in 100 ms steps until Run reaches
                         // THREAD_FINISHED.
-                        while (_uploadTread != null && _uploadTread.GetState() != CWSThread.eWSThreadState.THREAD_FINISHED)
+                        while (_uploadThread != null && _uploadThread.GetState() != CWSThread.eWSThreadState.THREAD_FINISHED)
                         {
                             System.Threading.Thread.Sleep(100);
                         }
@@ -186,8 +186,8 @@ namespace DRANEVIO
             // Both the control and the thread report through OnReturnMsg.
             _uploadCtrl = new CAnchorUploadWS();
             _uploadCtrl.ReturnParam += OnReturnMsg;
-            _uploadTread = new CWSThread(_uploadCtrl);
-            _uploadTread.ReturnParam += OnReturnMsg;
+            _uploadThread = new CWSThread(_uploadCtrl);
+            _uploadThread.ReturnParam += OnReturnMsg;
         }
 
         private void Window_Closed(object sender, EventArgs e)
