@@ -18,7 +18,7 @@ namespace DRANEVIO
         /// <summary>
         /// 标记线程是否结束
         /// </summary>
-        private bool _bThreadAbout = true;
+        private bool _bThreadStopped = true;
         public UploadWindow()
         {
             InitializeComponent();
@@ -33,7 +33,7 @@ namespace DRANEVIO
             // only requests a stop.
             if(btnTranslate.Content as String == "停止")
             {
-                _bThreadAbout = true;
+                _bThreadStopped = true;
                 _uploadThread.RequestStop();
             }
             else
@@ -69,7 +69,7 @@ namespace DRANEVIO
 
                 EnablePartControl(false);
                 btnTranslate.Content = "停止";
-                _bThreadAbout = false;
+                _bThreadStopped = false;
                 _uploadThread.Start();
             }
         }
@@ -87,7 +87,7 @@ namespace DRANEVIO
             // message shows a generic error, and any other text is shown as is.
             if(strShow.CompareTo("上传结束") == 0)
             {
-                _bThreadAbout = true;
+                _bThreadStopped = true;
                 btnTranslate.Content = "传输";
                 EnablePartControl(true);
             }
@@ -108,7 +108,7 @@ namespace DRANEVIO
         {
             // Waits only when an upload was started and has neither ended nor been stopped from
             // the button.
-            if (!_bThreadAbout)
+            if (!_bThreadStopped)
             {
                 if (_uploadThread != null)
                 {
