@@ -109,8 +109,8 @@ namespace DRANEVIO
             m_pointsdataInfo = new PointsdataInfo();
 			
             DataCollection datas = App.AppFile.Datas;
-            int nCou = datas.Count;
-            for (int nIndex = 0; nIndex < nCou; nIndex++)
+            int nCount = datas.Count;
+            for (int nIndex = 0; nIndex < nCount; nIndex++)
             {
                 if (!datas[nIndex].IsValid) continue;
                 Pointsdata pd = new Pointsdata();

@@ -138,37 +138,37 @@ namespace DRANEVIO
         /// </summary>
         private string ReadReturnCode(string sCode)
         {
-            string sTemp = "成功";
+            string strErr = "成功";
             switch (sCode)
             {
                 case "-1":
-                    sTemp = "token不能为空";
+                    strErr = "token不能为空";
                     break;
                 case "-2":
-                    sTemp = "token失效，重新登录";
+                    strErr = "token失效，重新登录";
                     break;
                 case "-3":
-                    sTemp = "试验方法值范围错误";
+                    strErr = "试验方法值范围错误";
                     break;
                 case "-4":
-                    sTemp = "参数错误";
+                    strErr = "参数错误";
                     break;
                 case "-5":
-                    sTemp = "重复数据，不能上传";
+                    strErr = "重复数据，不能上传";
                     break;  
                 case "-6":
-                    sTemp = "桩基本信息未上传";
+                    strErr = "桩基本信息未上传";
                     break;
                 case "-10":
-                    sTemp = "登录账号、密码错误";
+                    strErr = "登录账号、密码错误";
                     break;
                 case "500":
-                    sTemp = "服务器内部错误，联系管理员";
+                    strErr = "服务器内部错误，联系管理员";
                     break;
                 case "0":
                     break;
             }
-            return sTemp;
+            return strErr;
         }
 
         private void OnQuitClick(object sender, RoutedEventArgs e)
