@@ -103,7 +103,7 @@ namespace DRANEVIO {
 
             // Layout: byte 0 is the flag, bytes 1 to 4 TestDepth, 5 to 8 CZBegDepth, 9 to 12
             // CZEndDepth. The rest of the 105 bytes is not read.
-            _bAnalyzed = ((0 == bytes[0]) ? false : true);
+            _bAnalyzed = bytes[0] != 0;
 
             // BitConverter reads in the machine's byte order.
             _nTestDepth = BitConverter.ToInt32(bytes, 1);
@@ -123,7 +123,7 @@ namespace DRANEVIO {
             // Bytes 13 to 104 are always written as zeros.
             Array.Clear(bytes, 0, AnalyzedParameter.Segmentlength);
 
-            bytes[0] = (byte)((true == _bAnalyzed) ? 1 : 0);
+            bytes[0] = (byte)(_bAnalyzed ? 1 : 0);
 
             MyBitConvert.Int32InBytes(_nTestDepth, bytes, 1);
             MyBitConvert.Int32InBytes(_nczBegDepth, bytes, 5);

@@ -493,7 +493,7 @@ namespace DRANEVIO
                         {
                             fs.Seek(_fileIndex[2], SeekOrigin.Begin);
                             fs.Read(bytes, 0, 1);
-                            IsAnalysized = bytes[0] == 0 ? false : true;
+                            IsAnalysized = bytes[0] != 0;
                         }
 
 
