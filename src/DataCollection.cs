@@ -401,7 +401,7 @@ namespace DRANEVIO
             {
                 // With no valid run the result is 48; otherwise it is the maximum over head..tail,
                 // clipped to count.
-                float fMax = (float)-999999;
+                float fMax = -999999;
                 int nStart = Math.Min(_nHeadIndex, _nTailIndex);
                 int nEnd = Math.Max(_nHeadIndex, _nTailIndex);
 

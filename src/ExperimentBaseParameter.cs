@@ -22,7 +22,7 @@ namespace DRANEVIO
         int _cableDiameter;     //钢缆直径
         int _winchSpeed;        //绞车速度
         float _longitude = 113.53f;          //经度
-        float _latitude = (float)29.58;           //纬度
+        float _latitude = 29.58f;           //纬度
         int _czResult;
         int _czPly;
 

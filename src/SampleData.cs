@@ -66,7 +66,7 @@ namespace DRANEVIO
             // Returns 0 and writes nothing if the record does not fit after startIndex. Otherwise
             // it returns the 12 bytes written.
             if (Buffer.ByteLength(bytes) < Sementlength + startIndex) { return 0; }
-            Array.Clear((Array)bytes, startIndex, Sementlength);
+            Array.Clear(bytes, startIndex, Sementlength);
 
             MyBitConvert.Int32InBytes(_nDepth, bytes, startIndex);
             MyBitConvert.SingleInBytes(_fResistivity, bytes, startIndex + 4);
