@@ -97,7 +97,7 @@ namespace DRANEVIO {
 
         public bool Initialized(byte[] bytes) {
             // A buffer shorter than 105 bytes is rejected and the fields keep their values.
-            if (Buffer.ByteLength(bytes) < (AnalyzedParameter.Segmentlength)) {
+            if (Buffer.ByteLength(bytes) < AnalyzedParameter.Segmentlength) {
                 return false;
             }
 
@@ -116,7 +116,7 @@ namespace DRANEVIO {
         public int GetBytes(ref byte[] bytes) {
             // A buffer that is too short is left untouched, and 0 tells the caller nothing was
             // written.
-            if (Buffer.ByteLength(bytes) < (AnalyzedParameter.Segmentlength)) {
+            if (Buffer.ByteLength(bytes) < AnalyzedParameter.Segmentlength) {
                 return 0;
             }
 

@@ -225,7 +225,7 @@ namespace DRANEVIO
 
         public bool Contains(SampleData item)
         {
-            return (IndexOf(item) >= 0);
+            return IndexOf(item) >= 0;
         }
 
         public void CopyTo(SampleData[] targetArray, int arrayIndex)

@@ -81,11 +81,11 @@ namespace DRANEVIO
             MyBitConvert.Int32InBytes(_elevation, bytes, 12);		//仪器高度
             MyBitConvert.Int32InBytes(_distance, bytes, 16);			//极距
             MyBitConvert.Int32InBytes(_deviateangle, bytes, 20);		//偏离角度
-            bytes[24] = (byte)(_collectmode);	//定位方式
+            bytes[24] = (byte)_collectmode;	//定位方式
 
             MyBitConvert.Int32InBytes(_pulleyDiameter, bytes, 25);	    //轎轮 半径
             MyBitConvert.Int32InBytes(_cableDiameter, bytes, 29);		    //钢缆直径
-            bytes[33] = (byte)(_winchSpeed);				//绞车速度
+            bytes[33] = (byte)_winchSpeed;				//绞车速度
 
             MyBitConvert.SingleInBytes(_longitude, bytes, 34);			    //经度
             MyBitConvert.SingleInBytes(_latitude, bytes, 38);			    //纬度

@@ -133,7 +133,7 @@ namespace DRANEVIO
                 return false;
             }
 
-            return (DispayName == treeNode.DispayName);
+            return DispayName == treeNode.DispayName;
         }
 
         public static bool operator ==(FileTreeNode _treeNode1, FileTreeNode _treeNode2)
@@ -146,7 +146,7 @@ namespace DRANEVIO
             {
                 return false;
             }
-            return (_treeNode1.DispayName == _treeNode2.DispayName);
+            return _treeNode1.DispayName == _treeNode2.DispayName;
         }
 
         public static bool operator !=(FileTreeNode _ele1, FileTreeNode _ele2)

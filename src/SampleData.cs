@@ -195,7 +195,7 @@ namespace DRANEVIO
                 return false;
             }
 
-            return (Depth == DataEle.Depth);
+            return Depth == DataEle.Depth;
         }
 
         public static bool operator >(SampleData _ele1, SampleData _ele2)
@@ -210,7 +210,7 @@ namespace DRANEVIO
             }
             // Equal depths are ordered by Position. This is not the same as CompareTo, which
             // treats equal depths as equal.
-            return ((_ele1.Depth > _ele2.Depth) || (_ele1.Depth == _ele2.Depth && _ele1.Position > _ele2.Position));
+            return (_ele1.Depth > _ele2.Depth) || (_ele1.Depth == _ele2.Depth && _ele1.Position > _ele2.Position);
         }
         public static bool operator <(SampleData _ele1, SampleData _ele2)
         {
@@ -234,7 +234,7 @@ namespace DRANEVIO
             {
                 return false;
             }
-            return (_ele1.Depth == _ele2.Depth);
+            return _ele1.Depth == _ele2.Depth;
         }
 
         public static bool operator !=(SampleData _ele1, SampleData _ele2)
