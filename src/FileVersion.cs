@@ -15,31 +15,31 @@ namespace DRANEVIO
         {
             // Only the first 40 bytes are decoded whatever bytelen says, so the buffer must hold
             // at least 40 bytes or GetString throws.
-            string maString1 = System.Text.Encoding.UTF8.GetString(bytes, 0, 40);
-            char[] maString2 = new char[3] { '-', '-', '-' };
+            string strHeader = System.Text.Encoding.UTF8.GetString(bytes, 0, 40);
+            char[] separators = new char[3] { '-', '-', '-' };
             // The field separator is a single '-', so "IXREMEX-CZ-5.0.0-20190326" splits into
             // company, machine, version and date, and any later '-' stays in the date part.
-            string[] aa = maString1.Split(maString2, 4);
+            string[] fields = strHeader.Split(separators, 4);
 
-            if (aa == null || aa.Length < 3) return false;
+            if (fields == null || fields.Length < 3) return false;
 
-            if (aa[0].CompareTo(this.szCompany) != 0) return false;
-            if (aa[1].CompareTo(this.szMachine) != 0) return false;
+            if (fields[0].CompareTo(this.szCompany) != 0) return false;
+            if (fields[1].CompareTo(this.szMachine) != 0) return false;
 
-            maString2[0] = '.';
-            maString2[1] = '.';
-            maString2[2] = '.';
+            separators[0] = '.';
+            separators[1] = '.';
+            separators[2] = '.';
             // Example: "5.0.0" gives file source 5, important 0 and minor 0. Each part must parse
             // as a byte (0 to 255), or the header is rejected.
-            string[] bb = aa[2].Split(maString2, 3);
+            string[] versionParts = fields[2].Split(separators, 3);
 
-            if (bb == null || bb.Length < 3) return false;
+            if (versionParts == null || versionParts.Length < 3) return false;
 
-            szVersion = aa[2];
-            if (!byte.TryParse(bb[0], out _fileSourceNum) || !byte.TryParse(bb[1], out _importantNum)
-                || !byte.TryParse(bb[2], out _minorNum)) return false;
+            szVersion = fields[2];
+            if (!byte.TryParse(versionParts[0], out _fileSourceNum) || !byte.TryParse(versionParts[1], out _importantNum)
+                || !byte.TryParse(versionParts[2], out _minorNum)) return false;
             // The header is zero-padded to 40 bytes, so trailing NULs are trimmed off the date.
-            if (aa.Length > 3) szDate = aa[3].TrimEnd('\0');
+            if (fields.Length > 3) szDate = fields[3].TrimEnd('\0');
 
             return true;
         }
@@ -52,8 +52,8 @@ namespace DRANEVIO
             // must fit in 40 UTF-8 bytes, or GetBytes throws.
             ShareElement.memset(bytes, 0, 40);
 
-            string saTemp = GenerateNewVersion();
-            System.Text.Encoding.UTF8.GetBytes(saTemp, 0, saTemp.Length, bytes, 0);
+            string strVersion = GenerateNewVersion();
+            System.Text.Encoding.UTF8.GetBytes(strVersion, 0, strVersion.Length, bytes, 0);
         }
 
         public string GenerateNewVersion()
