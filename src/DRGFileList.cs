@@ -301,10 +301,10 @@ namespace DRANEVIO
                     // Compares digit runs by numeric value, so "007" equals "7". A run too long
                     // for an int parses as int.MinValue.
                     int lData = ToInteger(lNum);
-                    int rDate = ToInteger(rNum);
-                    if (lData != rDate)
+                    int rData = ToInteger(rNum);
+                    if (lData != rData)
                     {
-                        return lData < rDate;
+                        return lData < rData;
                     }
 
                     // Runs with the same value but different lengths, such as "07" against "7",

@@ -91,10 +91,10 @@ namespace DRANEVIO
         public void CalucatePosition(int initDepth, int stepDepth)
         {
             if (stepDepth == 0) { _nPosition = 0; return; }
-            int nRet = _nDepth <= initDepth ? 1 : -1;
+            int nSign = _nDepth <= initDepth ? 1 : -1;
             // The position counts whole steps away from initDepth and is always zero or more, with
             // integer division. Example: init 1000, depth 950, step 20 gives (1000-950)/20 = 2.
-            _nPosition = nRet * ((initDepth - _nDepth) / stepDepth);
+            _nPosition = nSign * ((initDepth - _nDepth) / stepDepth);
         }
 
         #endregion

@@ -56,12 +56,12 @@ namespace DRANEVIO
         }
         public static bool GetElementValue(XmlElement xmlRoot, string strName, out bool bValue)
         {
-            string strz;
-            if (GetElementValue(xmlRoot, strName, out strz))
+            string strText;
+            if (GetElementValue(xmlRoot, strName, out strText))
             {
                 // This is an exact, case-sensitive match. Any other text yields false but still
                 // returns true, because the element exists.
-                if (strz == "True") bValue = true;
+                if (strText == "True") bValue = true;
                 else bValue = false;
                 return true;
             }
@@ -73,10 +73,10 @@ namespace DRANEVIO
         }
         public static bool GetElementValue(XmlElement xmlRoot, string strName, out int nValue)
         {
-            string strz;
-            if (GetElementValue(xmlRoot, strName, out strz))
+            string strText;
+            if (GetElementValue(xmlRoot, strName, out strText))
            {
-               if (int.TryParse(strz, out nValue)) return true;
+               if (int.TryParse(strText, out nValue)) return true;
            }
            // -999999 accompanies the false return when the element is missing or not an integer.
            nValue = -999999;
