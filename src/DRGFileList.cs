@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using DRANEVIO.PSTDRGTestLib;
 
 namespace DRANEVIO
 {
@@ -437,7 +438,7 @@ namespace DRANEVIO
 
                     Boolean bIsSuccess = false;
                     //读取头信息
-                    fs.Read(bytes, 0, 40);   //文件头
+                    fs.Read(bytes, 0, DataFileIndex.HeaderLength);   //文件头
                     // The first 10 bytes of the header name the company and machine.
                     string _head = Encoding.ASCII.GetString(bytes, 0, 10);
 
@@ -462,7 +463,7 @@ namespace DRANEVIO
                         // bytes.
                         if (_fileIndex[0] <= 0)
                         {
-                            _fileIndex[0] = 76;
+                            _fileIndex[0] = DataFileIndex.Length;
                         }
 
 
