@@ -700,8 +700,7 @@ namespace DRANEVIO {
             int nPos = strDir.LastIndexOf('\\');
             string szFileName = strDir.Substring(nPos + 1);
 
-            string rPath = strDir + "\\" + szFileName + ".xml";
-            return rPath;
+            return strDir + "\\" + szFileName + ".xml";
         }
 
         #region 内联方法

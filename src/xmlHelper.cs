@@ -26,14 +26,12 @@ namespace DRANEVIO
         {
             // Writes "True" or "False", the exact spelling that the bool GetElementValue compares
             // against.
-            string boolstr = bValue ? "True" : "False";
-            return CreateElement(xmlDoc, xmlRoot, strName, boolstr);
+            return CreateElement(xmlDoc, xmlRoot, strName, bValue ? "True" : "False");
         }
 
         public static XmlElement CreateElement(XmlDocument xmlDoc, XmlElement xmlRoot, string strName, int nValue)
         {
-            string intstr = nValue.ToString();
-            return CreateElement(xmlDoc, xmlRoot, strName, intstr);
+            return CreateElement(xmlDoc, xmlRoot, strName, nValue.ToString());
         }
 
         /// <summary>
