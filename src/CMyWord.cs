@@ -598,10 +598,10 @@ namespace DRANEVIO
             }
 
             doc.Styles[StyleIdentifier.Normal].Font.Name = App.PrintPageInfo.NormalFontName;
-            doc.Styles[StyleIdentifier.Normal].Font.Size = (double)App.PrintPageInfo.NormalFontSize;
+            doc.Styles[StyleIdentifier.Normal].Font.Size = App.PrintPageInfo.NormalFontSize;
             doc.Styles[StyleIdentifier.Normal].ParagraphFormat.LineSpacingRule  = LineSpacingRule.Exactly;
             // An exact line spacing equal to the font size keeps the body text tightly spaced.
-            doc.Styles[StyleIdentifier.Normal].ParagraphFormat.LineSpacing = (double)App.PrintPageInfo.NormalFontSize;
+            doc.Styles[StyleIdentifier.Normal].ParagraphFormat.LineSpacing = App.PrintPageInfo.NormalFontSize;
 
             if (null == this._tableStyle)
             {
@@ -610,8 +610,8 @@ namespace DRANEVIO
                 this._tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Left;
                 this._tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;
                 
-                this._tableStyle.ParagraphFormat.LineSpacing = (double)App.PrintPageInfo.TableFontSize;
-                this._tableStyle.Font.Size = (double)App.PrintPageInfo.TableFontSize;
+                this._tableStyle.ParagraphFormat.LineSpacing = App.PrintPageInfo.TableFontSize;
+                this._tableStyle.Font.Size = App.PrintPageInfo.TableFontSize;
                 this._tableStyle.Font.Name = App.PrintPageInfo.TableFontFamily;
             }
         }

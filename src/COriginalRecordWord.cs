@@ -40,7 +40,7 @@ namespace DRANEVIO
             int NUM_DATA_ROWS = 29; // 实测数据记录行为29行
             // Math.Round can round down, e.g. 30 readings / 29 = 1.03 gives 1 page, so the check
             // below adds a page for the leftover readings.
-            _nNumPages = (int)Math.Round((float)App.AppFile.Datas.Count / (float)NUM_DATA_ROWS);
+            _nNumPages = (int)Math.Round((float)App.AppFile.Datas.Count / NUM_DATA_ROWS);
             // Example: 30 readings give 1 * 29 = 29 < 30, so a second page is added. With no
             // readings the page count stays 0 and the loop writes nothing.
             if (_nNumPages * NUM_DATA_ROWS < App.AppFile.Datas.Count)
@@ -112,7 +112,7 @@ namespace DRANEVIO
             double dInfoRowHeight = ToBang(7.3); // 要求为7.2mm,这里没有的设置精确,设置为7.3才行
             // 187.8 mm / 42 columns gives each base column about 4.47 mm. Merged spans of 6, 7,
             // 12, 14 or 35 columns then produce the visible cells.
-            Table table = this.InsertTable(nNumRows, nNumCols, ToBang(0.4), dTableWidth / (double)nNumCols, true);
+            Table table = this.InsertTable(nNumRows, nNumCols, ToBang(0.4), dTableWidth / nNumCols, true);
             table.AutoFit(AutoFitBehavior.FixedColumnWidths);
             this.MergeRecordTableCell(table, nNumRows, nNumCols, nNumInfoRows, nNumDataRows);
             this.AdjustRecordTableRowHeight(table, nNumInfoRows, nNumRows, dInfoRowHeight);
@@ -386,7 +386,7 @@ namespace DRANEVIO
             StyleCollection doc_styles = doc.Styles;
             if (null == _tableStyle)
             {
-                _tableStyle = (Aspose.Words.Style)doc_styles.Add(StyleType.Table, "myTableStyle");
+                _tableStyle = doc_styles.Add(StyleType.Table, "myTableStyle");
             }
             _tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Center;
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;

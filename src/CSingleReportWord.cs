@@ -287,7 +287,7 @@ namespace DRANEVIO
         protected override void SetPageInfo()
         {
             base.SetPageInfo();
-            _graphWidth = (int)_pageUsedWidth;
+            _graphWidth = _pageUsedWidth;
             _docLineHeight = App.PrintPageInfo.LineHeightPixel;
 
             int nCols = (0 == App.CommonOptions.PringtStyle) ? 4 : PrintContent.MaxTableHeaderColumnsNum;
@@ -344,7 +344,7 @@ namespace DRANEVIO
             if (null == _tableStyle)
             {
                 strStyleName = "myTableStyle";
-                _tableStyle = (Aspose.Words.Style)doc_styles.Add(StyleType.Table, strStyleName);
+                _tableStyle = doc_styles.Add(StyleType.Table, strStyleName);
             }
             _tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Left;
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Exactly;

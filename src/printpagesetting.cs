@@ -44,8 +44,8 @@ namespace DRANEVIO
         /// <summary>
         /// Gap between the header or footer and the body, in millimetres.
         /// </summary>
-        private float _fHeaderDistance = (float)15.0;
-        private float _fFooterDistance = (float)17.5;
+        private float _fHeaderDistance = 15.0f;
+        private float _fFooterDistance = 17.5f;
 
         /// <summary>
         /// HeadFontIndex and FootFontIndex select from this list through GetFontName.
