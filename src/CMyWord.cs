@@ -241,13 +241,13 @@ namespace DRANEVIO
         {
             for (int i = 0; i < 10; i++)
             {
-                if (false == File.Exists(tmpfilePathArr[i]))
+                if (!File.Exists(tmpfilePathArr[i]))
                 {
                     continue;
                 }
                 File.Delete(tmpfilePathArr[i]);
             }
-            if (true == File.Exists(szPilePicPath))
+            if (File.Exists(szPilePicPath))
             {
                 File.Delete(szPilePicPath);
             }
@@ -329,7 +329,7 @@ namespace DRANEVIO
             table.AllowAutoFit =true;
             table.AutoFit(AutoFitBehavior.FixedColumnWidths);
             table.Style = this._tableStyle;
-            if (false == bWithBorders)
+            if (!bWithBorders)
             {
                 table.ClearBorders();
             }

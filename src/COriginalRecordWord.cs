@@ -352,7 +352,7 @@ namespace DRANEVIO
                 // Page p shows readings p*29 to p*29+28. The loop stops at the first invalid
                 // index, so the last page may end early.
                 int dataIndex = _nPageNum * nLinesPerPage + count;
-                if (false == App.AppFile.Datas.IsValidIndex(dataIndex))
+                if (!App.AppFile.Datas.IsValidIndex(dataIndex))
                 {
                     break;
                 }

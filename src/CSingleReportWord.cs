@@ -65,7 +65,7 @@ namespace DRANEVIO
 
             ////////////////////////////////////////绘图并插入图片////////////////////////////////////////
             string strTempFile = this.GenerateImage(startDepth, endDepth, stepDepth, fMaxResisitivity);
-            if (false == string.IsNullOrEmpty(strTempFile))
+            if (!string.IsNullOrEmpty(strTempFile))
             {
                 // 参数为图片路径名，最大宽度和高度
                 this.InsertImage(strTempFile, (int)(_graphWidth * 72.0 / 96.0 + 0.5), (int)(_graphHeight * 72.0 / 96.0 + 0.5));

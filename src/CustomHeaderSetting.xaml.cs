@@ -87,7 +87,7 @@ namespace DRANEVIO
                 return;
             }
             //当前如果是编辑方式不同要求
-            if (true == this.pressedEdit)
+            if (this.pressedEdit)
             {
                 SaveEditingHeaderMode();
                 RecentHeaderEnable(true);
@@ -105,7 +105,7 @@ namespace DRANEVIO
             }
             // A false result means a layout with that name already exists and the file is left
             // with the same content.
-            if (false == SaveCurrentMode(dlg.ModeName))
+            if (!SaveCurrentMode(dlg.ModeName))
             {
 
                 MyHelper.ShowPromptMessage(CLanguageHelper.FromResourceDictionary("MessageBox.PersonalTableHeader.ModeExist"));
@@ -140,7 +140,7 @@ namespace DRANEVIO
             }
             // The save prompt appears when no layouts exist or when no edit is in progress;
             // answering OK returns to the dialog without closing it.
-            if ((this.btnEdit.IsVisible == false) || (this.btnEdit.IsEnabled == true))
+            if (!this.btnEdit.IsVisible || this.btnEdit.IsEnabled)
             {
                 if (IxremexMessageBoxResult.Result_Ok == MyHelper.ShowQuesitionMessage(CLanguageHelper.FromResourceDictionary("MessageBox.PersonalTableHeader.PromptSave")))
                 {                    
@@ -226,7 +226,7 @@ namespace DRANEVIO
         /// </summary>
         private bool LoadRecentHeader()
         {
-            if (false == File.Exists(this.saveFileName))
+            if (!File.Exists(this.saveFileName))
             {
                 return false;
             }
@@ -253,7 +253,7 @@ namespace DRANEVIO
         }
         private bool DelNode(string strNodeName)
         {
-            if (false == File.Exists(this.saveFileName))
+            if (!File.Exists(this.saveFileName))
             {
                 return false;
             }
@@ -280,7 +280,7 @@ namespace DRANEVIO
         }
         private void UpdateNodeName(string strNodeName)
         {
-            if (false == File.Exists(this.saveFileName))
+            if (!File.Exists(this.saveFileName))
             {
                 return;
             }
@@ -302,7 +302,7 @@ namespace DRANEVIO
         }
         private void SwicthToNodeName(string strNodeName)
         {
-            if (false == File.Exists(this.saveFileName))
+            if (!File.Exists(this.saveFileName))
             {
                 return;
             }

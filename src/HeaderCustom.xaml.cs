@@ -83,7 +83,7 @@ namespace DRANEVIO
                                                         CLanguageHelper.FromResourceDictionary("ParameterBar.CustomTableHeaderOption.Customized");
                 }
                 // Only the last button is the default, so Enter picks Customized.
-                btn.IsDefault = (i == (MaxButtonCount - 1)) ? true : false;
+                btn.IsDefault = (i == (MaxButtonCount - 1));
                 //计算Button控件所在Grid控件的位置
                 int row = i / nColumnCount;
                 int column = i % nColumnCount;

@@ -335,7 +335,7 @@ namespace DRANEVIO
         /// <returns></returns>
         public float CalculateHeaderHeight()
         {
-            if (ShouldPrintHeader == false)
+            if (!ShouldPrintHeader)
                 return 0;
 
             double dMainViewPageWidth = PrintPageInfo.MillimetersToPixels(MainViewPageWidth);
@@ -354,7 +354,7 @@ namespace DRANEVIO
         {
             // With no footer, the bottom reserve is the page-number height alone, which is 0 when
             // page numbers are off.
-            if ( ShouldPrintFooter== false)
+            if (!ShouldPrintFooter)
                 return CalculatePageNumbersHeight();
             
             string content = _footContent;
@@ -388,7 +388,7 @@ namespace DRANEVIO
         /// <returns></returns>
         public float CalculatePageNumbersHeight()
         {
-            if(IsPrintNumber == false)
+            if(!IsPrintNumber)
                 return 0;
 
             double dMainViewPageWidth = PrintPageInfo.MillimetersToPixels(MainViewPageWidth);
