@@ -72,8 +72,8 @@ namespace DRANEVIO
 
         public void Close()
         {
-            sheet = null; ;
-            book = null; ;
+            sheet = null;
+            book = null;
         }
 
         public void ExportDataSheet(string strXlsPath, bool bOpenExcel = false)

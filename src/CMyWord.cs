@@ -65,8 +65,7 @@ namespace DRANEVIO
             SetPageSetup();
             CreateTableStyle();
             bool bExistDictionary = true;
-            string strTmpPath = "";
-            strTmpPath = App.WorkingDir + "\\Temp";
+            string strTmpPath = App.WorkingDir + "\\Temp";
             if (!Directory.Exists(strTmpPath))
             {
                 if (!Directory.CreateDirectory(strTmpPath).Exists)
@@ -367,8 +366,7 @@ namespace DRANEVIO
                 Row curRow = builder.EndRow();
                 SetRowFormat(curRow, rowHeight);
             }
-            Table table = builder.EndTable();
-            return table;
+            return builder.EndTable();
         }
 
         /// <summary>
@@ -415,8 +413,7 @@ namespace DRANEVIO
             // Each line goes into its own paragraph, and paragraphs are added as needed; text is
             // appended, not replaced.
             string[] lines = strText.Split(new char[] { '\n' });
-            int num = lines.Length;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
                 if (i >= kCells[col].Paragraphs.Count)
                 {

@@ -356,8 +356,7 @@ namespace DRANEVIO
                 {
                     break;
                 }
-                string strPageValue = "";
-                strPageValue = string.Format("{0:D}", dataIndex + 1);
+                string strPageValue = string.Format("{0:D}", dataIndex + 1);
                 this.SetCellText(table, count + nStartRow, 0, strPageValue);
 
                 // Depth is multiplied by 0.001 for metres, e.g. 12345 gives "12.35". Only
@@ -383,10 +382,9 @@ namespace DRANEVIO
         {
             base.CreateTableStyle();
 
-            StyleCollection doc_styles = doc.Styles;
             if (null == _tableStyle)
             {
-                _tableStyle = doc_styles.Add(StyleType.Table, "myTableStyle");
+                _tableStyle = doc.Styles.Add(StyleType.Table, "myTableStyle");
             }
             _tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Center;
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Multiple;

@@ -339,12 +339,9 @@ namespace DRANEVIO
         protected override void CreateTableStyle()
         {
             base.CreateTableStyle();
-            string strStyleName = "";
-            StyleCollection doc_styles = doc.Styles;
             if (null == _tableStyle)
             {
-                strStyleName = "myTableStyle";
-                _tableStyle = doc_styles.Add(StyleType.Table, strStyleName);
+                _tableStyle = doc.Styles.Add(StyleType.Table, "myTableStyle");
             }
             _tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Left;
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Exactly;
