@@ -128,7 +128,7 @@ namespace DRANEVIO
                 for (int i = 0; i < nLeftCount; i++)
                 {
                     if (!leftLst[i].IsEnable) continue;
-                    for (int right = left + 1; right < 3; right++)
+                    for (int right = left + 1; right < PrintContent.MaxTableHeaderColumnsNum; right++)
                     {
                         if (-1 != FindItemName(right, leftLst[i].strOtherLabel))
                         {
@@ -541,7 +541,7 @@ namespace DRANEVIO
         {
             nRowIndex = -1;
             nColumnIndex = -1;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < PrintContent.MaxTableHeaderColumnsNum; i++)
             {
                 ListBox _box = ToColumnListBox(i);
                 if (null == _box)

@@ -20,9 +20,9 @@ namespace DRANEVIO
             this.InitializeComponent();
             this.pageCustomTableHeader.InitializedItemList();
             this.saveFileName = System.Environment.CurrentDirectory;
-            // Language value 0 picks the zh-CN file and every other value picks en-US, so each
+            // Chinese picks the zh-CN file and every other language picks en-US, so each
             // display language keeps its own separate set of layouts.
-            if ((int)App.DisplaySetting.Language == 0)
+            if (App.DisplaySetting.Language == ELanguage.Chinese)
                 this.saveFileName += "\\seldefhead_zh-CN.xml";
             else
                 this.saveFileName += "\\seldefhead_en-US.xml";

@@ -143,7 +143,7 @@ namespace DRANEVIO
         {
             _customItems = null;
             int nStyle = App.CommonOptions.PringtStyle;
-            string strFile = Environment.CurrentDirectory + ((int)App.DisplaySetting.Language == 0 ? "\\seldefhead_zh-CN.xml" : "\\seldefhead_en-US.xml");
+            string strFile = Environment.CurrentDirectory + (App.DisplaySetting.Language == ELanguage.Chinese ? "\\seldefhead_zh-CN.xml" : "\\seldefhead_en-US.xml");
             if (nStyle <= 0)
                 return;
             XmlNodeList modes = null;
