@@ -76,7 +76,7 @@ namespace DRANEVIO
             for (int i = 0; i < 10; i++)
             {
                 // Gives for example Temp\curve_1.jpg through Temp\curve_10.jpg.
-                tmpfilePathArr[i] = (bExistDictionary) ? (strTmpPath + string.Format("\\curve_{0}.jpg", i + 1)): "";
+                tmpfilePathArr[i] = bExistDictionary ? (strTmpPath + string.Format("\\curve_{0}.jpg", i + 1)): "";
             }
             _nPageNum = 0;
             _nNumPages = 1;

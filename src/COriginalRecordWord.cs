@@ -261,7 +261,7 @@ namespace DRANEVIO
             string[] strSplit = new string[]{
                 "桩类型：", "基桩", 
                 "强度等级：", "C30", 
-                "桩径：", string.Format("{0:F1}m", (App.AppFile.ExpParameter.HoleDiameter * 0.001f)), 
+                "桩径：", string.Format("{0:F1}m", App.AppFile.ExpParameter.HoleDiameter * 0.001f), 
                 "桩号：", App.AppFile.ProPara.Holenum
             };
 

@@ -346,7 +346,7 @@ namespace DRANEVIO
             _tableStyle.ParagraphFormat.Alignment = ParagraphAlignment.Left;
             _tableStyle.ParagraphFormat.LineSpacingRule = LineSpacingRule.Exactly;
 
-            _tableStyle.Font.Size = (App.PrintPageInfo.TableFontSize);
+            _tableStyle.Font.Size = App.PrintPageInfo.TableFontSize;
             _tableStyle.Font.Name = App.PrintPageInfo.TableFontFamily;//中文
             _tableStyle.Font.NameAscii = "Times New Roman";//英文
         }

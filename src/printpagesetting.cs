@@ -497,7 +497,7 @@ namespace DRANEVIO
                 // Usable height in mm, then in cm, then in points, divided by the 12 pt body font
                 // times a 1.36 line spacing, and truncated. For example, 252 mm gives 25.2 * 28.35
                 // = 714.42 pt, then / 12 / 1.36 = 43.78, so 43 lines.
-                return (int)(Math.Truncate(PrintPageInfo.CentimetersToPoints(MainViewPageHeight / 10.0) / NormalFontSize / 1.36));              
+                return (int)Math.Truncate(PrintPageInfo.CentimetersToPoints(MainViewPageHeight / 10.0) / NormalFontSize / 1.36);              
             }
         }
 
@@ -610,12 +610,12 @@ namespace DRANEVIO
         /// <returns></returns>
         public static double PixelsToPoints(double dPixels)
         {
-            return (dPixels / 96.0 * 72.0);
+            return dPixels / 96.0 * 72.0;
         }
 
         public static double PointsToPixels(double dPoints)
         {
-            return (dPoints / 72.0 * 96.0);
+            return dPoints / 72.0 * 96.0;
         }
 
         public static double MillimetersToPixels(double dMillimeters)
@@ -646,7 +646,7 @@ namespace DRANEVIO
         /// <summary>
         /// Points to pixels at 96 DPI. For example, 14 pt gives 18.67 px.
         /// </summary>
-        public float TitleFontSizePixel { get { return (_nTitleFontSize * 96f / 72); } } 
+        public float TitleFontSizePixel { get { return _nTitleFontSize * 96f / 72; } } 
         
         public string TitleFontFamily
         {
@@ -660,7 +660,7 @@ namespace DRANEVIO
             set { _nTableFontSize = value; }
         }
 
-        public float TableFontSizePixel { get { return (_nTableFontSize * 96f / 72); } }
+        public float TableFontSizePixel { get { return _nTableFontSize * 96f / 72; } }
        
         public string TableFontFamily
         {
