@@ -213,8 +213,8 @@ namespace DRANEVIO
                 return "";
             }
 
-            int defResistivity = App.AppFile.AnalyzedPara.CZBegDepth;
-            int resistivity = App.AppFile.AnalyzedPara.CZEndDepth;
+            int nCZBegDepth = App.AppFile.AnalyzedPara.CZBegDepth;
+            int nCZEndDepth = App.AppFile.AnalyzedPara.CZEndDepth;
             sScreenShotInfo screenInfo = App.AppFile.AnalyzedPara.ScreenShotInfo;
 
             string strVerTitle = CLanguageHelper.FromResourceDictionary("AlexHorizontal.Descripiton");
@@ -223,56 +223,56 @@ namespace DRANEVIO
 
             // 要和ClineShape成员函数DrawImageInfomation的实现保持一致
             #region 合并绘图并生成Image文件
-            WriteableBitmap writeableBitmap1 = DrawImageTool.DrawLeftRuler(startDepth, endDepth,
+            WriteableBitmap leftRulerBitmap = DrawImageTool.DrawLeftRuler(startDepth, endDepth,
                stepDepth, _rulerWidth, _graphHeight + _rulerHeight, screenInfo, _rulerHeight, strUniTitle, 10);
 
-            WriteableBitmap writeableBitmap2 = DrawImageTool.DrawTopRuler(fMaxResisitivity, _graphWidth + _rulerWidth,
+            WriteableBitmap topRulerBitmap = DrawImageTool.DrawTopRuler(fMaxResisitivity, _graphWidth + _rulerWidth,
                 _rulerHeight, strVerTitle, "Ω.m", screenInfo, _rulerWidth, 10);
 
-            WriteableBitmap writeableBitmap3 = DrawImageTool.DrawDepthResistivityCurve(App.AppFile.Datas,
-                startDepth, endDepth, stepDepth, fMaxResisitivity, defResistivity,
-                resistivity, _graphWidth, _graphHeight, screenInfo, 96.0, 96.0);
+            WriteableBitmap curveBitmap = DrawImageTool.DrawDepthResistivityCurve(App.AppFile.Datas,
+                startDepth, endDepth, stepDepth, fMaxResisitivity, nCZBegDepth,
+                nCZEndDepth, _graphWidth, _graphHeight, screenInfo, 96.0, 96.0);
 
             #region 创建目标图像
-            int width1 = 0;
-            int height1 = 0;
-            int widthStore = 0;
-            int heightStore = 0;
-            if (writeableBitmap1 != null)
+            int leftRulerWidth = 0;
+            int imageHeight = 0;
+            int imageWidth = 0;
+            int topRulerHeight = 0;
+            if (leftRulerBitmap != null)
             {
-                height1 = writeableBitmap1.PixelHeight;
-                width1 = writeableBitmap1.PixelWidth;
+                imageHeight = leftRulerBitmap.PixelHeight;
+                leftRulerWidth = leftRulerBitmap.PixelWidth;
             }
-            if (writeableBitmap2 != null)
+            if (topRulerBitmap != null)
             {
-                widthStore = writeableBitmap2.PixelWidth;
-                heightStore = writeableBitmap2.PixelHeight;
+                imageWidth = topRulerBitmap.PixelWidth;
+                topRulerHeight = topRulerBitmap.PixelHeight;
             }
-            if (writeableBitmap3 != null)
+            if (curveBitmap != null)
             {
                 // Canvas size: height is the larger of the left ruler's height and the curve
                 // height plus the top ruler's height. Width is worked out the same way from the
                 // other ruler.
-                height1 = Math.Max(height1, writeableBitmap3.PixelHeight + heightStore);// height2
-                widthStore = Math.Max(widthStore, writeableBitmap3.PixelWidth + width1);// width2
+                imageHeight = Math.Max(imageHeight, curveBitmap.PixelHeight + topRulerHeight);
+                imageWidth = Math.Max(imageWidth, curveBitmap.PixelWidth + leftRulerWidth);
             }
 
-            if (height1 == 0 || widthStore == 0)
+            if (imageHeight == 0 || imageWidth == 0)
             {
                 return "";
             }
 
-            WriteableBitmap resWriteableBitmap = DrawImageTool.CreateWriteableBitmap(widthStore, height1);
-            DrawImageTool.PasteToBitmap(writeableBitmap2, resWriteableBitmap, 0, 0);
-            DrawImageTool.PasteToBitmap(writeableBitmap1, resWriteableBitmap, 0, 0);
-            DrawImageTool.PasteToBitmap(writeableBitmap3, resWriteableBitmap, width1, heightStore);
+            WriteableBitmap resWriteableBitmap = DrawImageTool.CreateWriteableBitmap(imageWidth, imageHeight);
+            DrawImageTool.PasteToBitmap(topRulerBitmap, resWriteableBitmap, 0, 0);
+            DrawImageTool.PasteToBitmap(leftRulerBitmap, resWriteableBitmap, 0, 0);
+            DrawImageTool.PasteToBitmap(curveBitmap, resWriteableBitmap, leftRulerWidth, topRulerHeight);
 
             DrawImageTool.GenerateImage(resWriteableBitmap, strTempFile, ImageFormat.JPG);
             #endregion
 
-            writeableBitmap1 = null;
-            writeableBitmap2 = null;
-            writeableBitmap3 = null;
+            leftRulerBitmap = null;
+            topRulerBitmap = null;
+            curveBitmap = null;
             resWriteableBitmap = null;
 
             #endregion
