@@ -71,16 +71,16 @@ namespace DRANEVIO
                 if(strVersion.Length <strType.Length + 1)
                     return false;
                 int nIndex = strType.Length + 1;
-                string strVersion2 = strVersion.Substring(nIndex,strVersion.Length - nIndex) + ".0";
+                string strOfficeVersion = strVersion.Substring(nIndex,strVersion.Length - nIndex) + ".0";
                 strType = bWord ? "Word" : "Excel";
                 RegistryKey rkLocalMachine = getLocalMachineKey(bWOW6432Node);
-                RegistryKey rkOffice = rkLocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\" + strVersion2);
+                RegistryKey rkOffice = rkLocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Office\\" + strOfficeVersion);
                 if (rkOffice != null)
                 {
-                    RegistryKey rk2 = QuerySubKey(rkOffice, strType);
-                    if (rk2 != null)
+                    RegistryKey rkApp = QuerySubKey(rkOffice, strType);
+                    if (rkApp != null)
                     {
-                        bInstall = IsExistInstallRoot(rk2, bWord ? "WINWORD.EXE" : "EXCEL.EXE");
+                        bInstall = IsExistInstallRoot(rkApp, bWord ? "WINWORD.EXE" : "EXCEL.EXE");
                     }
                     rkOffice.Close();
                 }
@@ -210,8 +210,8 @@ namespace DRANEVIO
         private static bool IsInstallWpsOrEt(bool bWps,bool bAdmin = false,bool bWOW6432Node = false)
         {
             bool bInstalled = false;
-            RegistryKey rkLocalMchine = bAdmin ? getLocalMachineKey(bWOW6432Node) : getCurrentUserKey();
-            RegistryKey rkSubkey = rkLocalMchine.OpenSubKey("Software\\Kingsoft\\Office");
+            RegistryKey rkHive = bAdmin ? getLocalMachineKey(bWOW6432Node) : getCurrentUserKey();
+            RegistryKey rkSubkey = rkHive.OpenSubKey("Software\\Kingsoft\\Office");
             if(rkSubkey != null)
             {
                 RegistryKey rk60 = QuerySubKey(rkSubkey,"6.0");
