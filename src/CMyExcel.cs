@@ -91,7 +91,7 @@ namespace DRANEVIO
             int nEnd = Math.Max(kDatas.HeadIndex, kDatas.TailIndex);
             // Decimal places for the depth column follow the survey distance, scaled by 0.001 in
             // the same way as each depth.
-            int valueFormate = ShareElement.GetDecimalNum(App.AppFile.ExpParameter.Distance * 0.001f);
+            int nDepthDecimals = ShareElement.GetDecimalNum(App.AppFile.ExpParameter.Distance * 0.001f);
             string strValue = "";
             int nRowNum = 1;
             int nColNum = 0;
@@ -106,7 +106,7 @@ namespace DRANEVIO
                 sheet.Cells[nRowNum, nColNum].SetStyle(_normalCellStyle);
                 nColNum++;
 
-                strValue = ShareElement.ToString(kDatas[index].Depth * 0.001, valueFormate);
+                strValue = ShareElement.ToString(kDatas[index].Depth * 0.001, nDepthDecimals);
                 sheet.Cells[nRowNum, nColNum].PutValue(strValue);
                 sheet.Cells[nRowNum, nColNum].SetStyle(_normalCellStyle);
                 nColNum++;
