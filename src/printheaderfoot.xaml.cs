@@ -60,11 +60,11 @@ namespace DRANEVIO
         /// </summary>
         private void StackPanel_Loaded(object sender, RoutedEventArgs e)
         {
-            var bd1=new Binding{Source = App.PrintPageInfo};
-            var bd2 = new Binding { Source = App.PrintPageInfo };
-            var bd3 = new Binding { Source = App.PrintPageInfo };
-            var bd4 = new Binding { Source = App.PrintPageInfo };
-            var bd5 = new Binding { Source = App.PrintPageInfo };
+            var bdIsCheck=new Binding{Source = App.PrintPageInfo};
+            var bdHeight = new Binding { Source = App.PrintPageInfo };
+            var bdPosIndex = new Binding { Source = App.PrintPageInfo };
+            var bdFontIndex = new Binding { Source = App.PrintPageInfo };
+            var bdContent = new Binding { Source = App.PrintPageInfo };
 
             if (IsHead)
             {
@@ -73,32 +73,32 @@ namespace DRANEVIO
                 group.Header = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.Header");
                 check1.Content = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.PrintHeader");
                 labelContent.Content = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.HeaderContent");
-                bd1.Path = new PropertyPath("IsCheckHead");
-                bd2.Path = new PropertyPath("HeadHeight");
-                bd3.Path = new PropertyPath("HeadPosIndex");
-                bd4.Path = new PropertyPath("HeadFontIndex");
-                bd5.Path = new PropertyPath("HeadContent");
+                bdIsCheck.Path = new PropertyPath("IsCheckHead");
+                bdHeight.Path = new PropertyPath("HeadHeight");
+                bdPosIndex.Path = new PropertyPath("HeadPosIndex");
+                bdFontIndex.Path = new PropertyPath("HeadFontIndex");
+                bdContent.Path = new PropertyPath("HeadContent");
             }
             else
             {
                 group.Header = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.Footer");
                 check1.Content = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.PrintFooter");
                 labelContent.Content = CLanguageHelper.FromResourceDictionary("PrintPageSetting.HeaderFooter.FooterContent");
-                bd1.Path = new PropertyPath("IsCheckFoot");
-                bd2.Path = new PropertyPath("FootHeight");
-                bd3.Path = new PropertyPath("FootPosIndex");
-                bd4.Path = new PropertyPath("FootFontIndex");
-                bd5.Path = new PropertyPath("FootContent");
+                bdIsCheck.Path = new PropertyPath("IsCheckFoot");
+                bdHeight.Path = new PropertyPath("FootHeight");
+                bdPosIndex.Path = new PropertyPath("FootPosIndex");
+                bdFontIndex.Path = new PropertyPath("FootFontIndex");
+                bdContent.Path = new PropertyPath("FootContent");
             }
 
             // Default modes apply. TextBox.Text writes back on focus loss, while IsChecked and
             // SelectedIndex write back two-way immediately.
-            this.check1.SetBinding(CheckBox.IsCheckedProperty, bd1);
-            txtHeight.SetBinding(TextBox.TextProperty, bd2);
-            cmbBoxPos.SetBinding(ComboBox.SelectedIndexProperty, bd3);
+            this.check1.SetBinding(CheckBox.IsCheckedProperty, bdIsCheck);
+            txtHeight.SetBinding(TextBox.TextProperty, bdHeight);
+            cmbBoxPos.SetBinding(ComboBox.SelectedIndexProperty, bdPosIndex);
             cmbBoxFontName.ItemsSource = App.PrintPageInfo.FontFamilyNames;
-            cmbBoxFontName.SetBinding(ComboBox.SelectedIndexProperty, bd4);
-            txtContent.SetBinding(TextBox.TextProperty,bd5);
+            cmbBoxFontName.SetBinding(ComboBox.SelectedIndexProperty, bdFontIndex);
+            txtContent.SetBinding(TextBox.TextProperty,bdContent);
             
       
         }

@@ -853,12 +853,12 @@ namespace DRANEVIO
             PrinterName = printDoc.PrinterSettings.PrinterName;
             printDoc.Dispose();
             // One-way binding, so the read-only box follows PrinterName.
-            Binding usernameBinding = new Binding("PrinterName")
+            Binding printerNameBinding = new Binding("PrinterName")
             {
                 Source = this,
                 Mode = BindingMode.OneWay
             };
-            txtPrinterName.SetBinding(TextBox.TextProperty, usernameBinding);
+            txtPrinterName.SetBinding(TextBox.TextProperty, printerNameBinding);
 
             // Yes keeps the live edits, since DoSure does nothing. No restores the snapshot before
             // closing.
