@@ -180,13 +180,13 @@ namespace DRANEVIO
             // The file is declared as GB2312, and XmlDocument.Save writes it in that encoding.
             xmldec = xmlDoc.CreateXmlDeclaration("1.0", "GB2312", null);
             xmlDoc.AppendChild(xmldec);//添加到文件中
-            XmlElement boolenNode = xmlDoc.CreateElement("HeaderMode");
-            xmlDoc.AppendChild(boolenNode);
+            XmlElement rootNode = xmlDoc.CreateElement("HeaderMode");
+            xmlDoc.AppendChild(rootNode);
             //增加当前设置到当前节点
-            XmlElement booleaClassNode = xmlDoc.CreateElement("Mode");  
-            booleaClassNode.SetAttribute("Name", NodeName);
-            this.pageCustomTableHeader.SaveToXml(xmlDoc, booleaClassNode);
-            boolenNode.AppendChild(booleaClassNode);
+            XmlElement modeNode = xmlDoc.CreateElement("Mode");  
+            modeNode.SetAttribute("Name", NodeName);
+            this.pageCustomTableHeader.SaveToXml(xmlDoc, modeNode);
+            rootNode.AppendChild(modeNode);
             xmlDoc.Save(this.saveFileName);
         }
         //增加一个Mode到文件中
@@ -201,10 +201,10 @@ namespace DRANEVIO
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.Load(this.saveFileName);
-            XmlNodeList isExistMode = xmlDoc.SelectNodes("//Mode");
-            foreach (XmlElement IndexSetting in isExistMode)
+            XmlNodeList modeNodes = xmlDoc.SelectNodes("//Mode");
+            foreach (XmlElement existingMode in modeNodes)
             {
-                string szName = IndexSetting.GetAttribute("Name");
+                string szName = existingMode.GetAttribute("Name");
                 // Names are compared ordinally and case-sensitively, so names differing only in
                 // case count as distinct.
                 if (string.Compare(szName, NodeName) == 0)
@@ -213,10 +213,10 @@ namespace DRANEVIO
                     return false;
                 }
             }
-            XmlElement booleaClassNode = xmlDoc.CreateElement("Mode");
-            booleaClassNode.SetAttribute("Name", NodeName);
-            this.pageCustomTableHeader.SaveToXml(xmlDoc, booleaClassNode);
-            xmlDoc.DocumentElement.AppendChild(booleaClassNode);
+            XmlElement modeNode = xmlDoc.CreateElement("Mode");
+            modeNode.SetAttribute("Name", NodeName);
+            this.pageCustomTableHeader.SaveToXml(xmlDoc, modeNode);
+            xmlDoc.DocumentElement.AppendChild(modeNode);
             xmlDoc.Save(this.saveFileName);
             return true;
         }
