@@ -35,7 +35,7 @@ namespace DRANEVIO
         private string m_strHeaderItemNameCopy = "";	// 备份文本框用户手动输入内容前文本框的内容
 
 		private Dictionary<int, string> _dictionaryPara = null;
-		private Dictionary<int, string> Valuelst = null;
+		private Dictionary<int, string> _dictionaryValue = null;
         private List<sGridCellId> _lstMarkedCells = null;
 
 		public CCustomTableHeaderPage()
@@ -44,7 +44,7 @@ namespace DRANEVIO
             // 设置未选中的原信息字典
             _dictionaryPara = CReportContents.ReportParameterDictionary();
             // 设置未选中取值表达式字典
-            Valuelst = CReportContents.ReportValueDictionary(App.AppFile.IsOpen ? App.AppFile : null);
+            _dictionaryValue = CReportContents.ReportValueDictionary(App.AppFile.IsOpen ? App.AppFile : null);
 		}
 
         // 初始化 表头列表单项
@@ -58,7 +58,7 @@ namespace DRANEVIO
             {
                 CTableItem item = new CTableItem();
                 item.strLabel = _dictionaryPara[i];
-                item.strValue = Valuelst[i];
+                item.strValue = _dictionaryValue[i];
                 item.IsEnable = true;
                 int ci = i % MAXColumns;
                 if (ci == 0)
@@ -153,15 +153,15 @@ namespace DRANEVIO
                 int nEnableItemInRowCount = 0;
                 for (int col = 0; col < PrintContent.MaxTableHeaderColumnsNum; col++)
                 {
-                    List<CTableItem> leftLst = ToColumnList(col);
-                    if (leftLst == null) continue;
-                    if (leftLst[i].IsEnable)
+                    List<CTableItem> colLst = ToColumnList(col);
+                    if (colLst == null) continue;
+                    if (colLst[i].IsEnable)
                     {
                         nEnableItemInRowCount++;
-                        leftLst[i].nRow = nCount - 1;
-                        leftLst[i].nCol = col;
-                        leftLst[i].nRowSpan = 1;
-                        leftLst[i].nColSpan = ParseSpecialCellColSpan(i, col);
+                        colLst[i].nRow = nCount - 1;
+                        colLst[i].nCol = col;
+                        colLst[i].nRowSpan = 1;
+                        colLst[i].nColSpan = ParseSpecialCellColSpan(i, col);
                     }
                 }
                 if (nEnableItemInRowCount != 0)
@@ -230,17 +230,17 @@ namespace DRANEVIO
             colLst1.Clear();
             colLst2.Clear();
             colLst3.Clear();
-            int MAXLineCount = PrintContent.MaxTableHeaderColumnsNum;
+            int MAXColumns = PrintContent.MaxTableHeaderColumnsNum;
             int i = 0;
             foreach (XmlNode node in lst)
             {
                 CTableItem item = new CTableItem();
                 PrintContent.ParseXmlNodeToCellItem(node as XmlElement, ref item);
-                if (i % MAXLineCount == 0)
+                if (i % MAXColumns == 0)
                 {
                     colLst1.Add(item);
                 }
-                else if (i % MAXLineCount == 1)
+                else if (i % MAXColumns == 1)
                 {
                     colLst2.Add(item);
                 }
@@ -329,7 +329,7 @@ namespace DRANEVIO
 					}
 					else
 					{
-						customvalueTxtBox.Text = Valuelst[index];
+						customvalueTxtBox.Text = _dictionaryValue[index];
 						customvalueTxtBox.IsReadOnly = true;
 					}
 					ShareElement.UpdateTargetData(customvalueTxtBox, TextBox.TextProperty, true);
@@ -408,7 +408,7 @@ namespace DRANEVIO
             }
 
             clickTxtName.Text = text;
-            customvalueTxtBox.Text = Valuelst[valueIndex];
+            customvalueTxtBox.Text = _dictionaryValue[valueIndex];
 			ShareElement.UpdateTargetData(clickTxtName, TextBox.TextProperty, true);
 			ShareElement.UpdateTargetData(customvalueTxtBox, TextBox.TextProperty, true);
             UpdateClickedListBoxItemGeneralName();
