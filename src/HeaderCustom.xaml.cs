@@ -7,10 +7,10 @@ using System.Windows.Controls;
 namespace DRANEVIO
 {
     /// <summary>
-    /// content is the text of the clicked button, and num is its 1-based key, parsed from the
+    /// content is the text of the clicked button, and nKey is its 1-based key, parsed from the
     /// button name.
     /// </summary>
-    public delegate void ChangeTextHandler(string content, int num);
+    public delegate void ChangeTextHandler(string content, int nKey);
 
     /// <summary>
     /// Interaction logic for HeaderCustom.xaml
