@@ -864,7 +864,7 @@ namespace DRANEVIO
             // closing.
             if (YesButton != null)
             {
-                YesButton.Click += (s, Clicke) =>
+                YesButton.Click += (s, args) =>
                     {
                         DoSure();
                         this.Close();
@@ -872,7 +872,7 @@ namespace DRANEVIO
             }
             if (NoButton != null)
             {
-                NoButton.Click += (s, Clicke) =>
+                NoButton.Click += (s, args) =>
                 {
                     DoCancel();
                     this.Close();
