@@ -541,7 +541,7 @@ namespace DRANEVIO
             if (dPixelStep < textwidth)
             {
                 ratio = (int)Math.Ceiling(Math.Log(textwidth / dPixelStep, 2));
-                ratio = (int)Math.Pow(2, (double)ratio);
+                ratio = (int)Math.Pow(2, ratio);
                 _bigcellcount *= ratio;
                 dStep /= ratio;
                 dPixelStep /= ratio;
@@ -695,7 +695,7 @@ namespace DRANEVIO
             {
 
                 int ratio = (int)Math.Ceiling(Math.Log(smallLabelSpacing / tmpMoveY, 2));
-                ratio = (int)Math.Pow(2, (double)ratio);
+                ratio = (int)Math.Pow(2, ratio);
                 _bigcellcount /= ratio;
                 tmpMoveY *= ratio;
                 dStep *= ratio;
@@ -808,7 +808,7 @@ namespace DRANEVIO
             if (this.StaffOrientation == StaffOrientation.Vertocal && fMoveY < smallLabelSpacing)
             {
                 ratio = (int)Math.Ceiling(Math.Log(smallLabelSpacing / fMoveY, 2));
-                ratio = (int)Math.Pow(2, (double)ratio);
+                ratio = (int)Math.Pow(2, ratio);
                 _bigcellcount /= ratio;
                 fMoveY *= ratio;
                 dZoomStep *= ratio;
@@ -901,7 +901,7 @@ namespace DRANEVIO
             if (this.StaffOrientation == StaffOrientation.Vertocal && fMoveY < smallLabelSpacing)
             {
                 ratio = (int)Math.Ceiling(Math.Log(smallLabelSpacing / fMoveY, 2));
-                ratio = (int)Math.Pow(2, (double)ratio);
+                ratio = (int)Math.Pow(2, ratio);
             }
 
             for (int i = 0; i < _bigcellcount; i++)

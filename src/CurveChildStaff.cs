@@ -344,7 +344,7 @@ namespace DRANEVIO
                 if (_fminDepth == _fmaxDepth)
                 {
                     _fminDepth = 0.0F;
-                    _fmaxDepth = ((float)(App.AppFile.Datas.MaxDepth) * 0.001F);
+                    _fmaxDepth = App.AppFile.Datas.MaxDepth * 0.001F;
                 }
 
                 maxResistivity = App.CommonOptions.CurrentResistivityRange;
@@ -560,9 +560,9 @@ namespace DRANEVIO
                     int dEndY = DepthToPixelY(_nCZEndDepth);
 
                     double dThickWidth = CurveChildStaff.BlankWidth;
-                    double dThickHeight = (double)Math.Abs(dEndY - dBegY);
+                    double dThickHeight = Math.Abs(dEndY - dBegY);
                     double dOffsetX = realActualWidth;
-                    double dOffsetY = Math.Min((double)(dBegY), (double)(dEndY));
+                    double dOffsetY = Math.Min(dBegY, dEndY);
 
                     DrawImageTool.DrawCylinder(drawingContext, blackPen, Colors.Gray, dOffsetX, dOffsetY, dThickWidth, dThickHeight);
 

@@ -21,14 +21,14 @@ namespace DRANEVIO {
             if (App.AppFile != null && App.AppFile.IsOpen && App.AppFile.Datas != null) {
                 // MaxDepth is scaled by 1/1000 for the depth axis, e.g. 25000 gives 25. The curve
                 // always starts from depth 0 in this overload.
-                float maxDepth = (float)App.AppFile.Datas.MaxDepth * 0.001f;
+                float maxDepth = App.AppFile.Datas.MaxDepth * 0.001f;
                 float maxRho = App.CommonOptions.CurrentResistivityRange;
                 curveChild.updateCurve(0, maxDepth, maxRho);
                 leftAlex.GraduationBeg = 0;
                 leftAlex.GraduationEnd = maxDepth;
                 // The tick step uses the same 1/1000 scale as the depth, e.g. a Distance of 500
                 // gives a step of 0.5.
-                leftAlex.GraduationStep = (float)(App.AppFile.ExpParameter.Distance * 0.001f);
+                leftAlex.GraduationStep = App.AppFile.ExpParameter.Distance * 0.001f;
                 topAlex.GraduationEnd = maxRho;
             }
         }
@@ -44,7 +44,7 @@ namespace DRANEVIO {
                 else {
                     curveChild.updateCurve(minDepth, maxDepth, maxRho);
                 }
-                leftAlex.GraduationStep = (float)(App.AppFile.ExpParameter.Distance * 0.001f);
+                leftAlex.GraduationStep = App.AppFile.ExpParameter.Distance * 0.001f;
                 leftAlex.GraduationBeg = minDepth;
                 leftAlex.GraduationEnd = maxDepth;
                 topAlex.GraduationEnd = maxRho;

@@ -285,7 +285,7 @@ namespace DRANEVIO
         {
             if (App.AppFile != null)
             {
-                App.AppFile.SelectedIndex = (int)newValue;
+                App.AppFile.SelectedIndex = newValue;
 
                 if (sender.GetType().ToString() == "DRANEVIO.GridStaff")
                 {
@@ -341,15 +341,15 @@ namespace DRANEVIO
 
         private void OnSedimentThicknessChanged(object sender, int begDepth, int endDepth)
         {
-            App.AppFile.AnalyzedPara.CZBegDepth = (int)begDepth;
-            App.AppFile.AnalyzedPara.CZEndDepth = (int)endDepth;
+            App.AppFile.AnalyzedPara.CZBegDepth = begDepth;
+            App.AppFile.AnalyzedPara.CZEndDepth = endDepth;
 
             HandleSedimentThicknessChanged();
         }
 
         private void OnBegSedimentThicknessChanged(object sender, int begDepth)
         {
-            int depth = (int)begDepth;
+            int depth = begDepth;
             // A start deeper than the end is rejected with a prompt and nothing changes. An equal
             // start is accepted and gives zero thickness.
             if (depth > App.AppFile.AnalyzedPara.CZEndDepth)
