@@ -374,7 +374,7 @@ namespace DRANEVIO
             }
 
             // IsReDraw 被重置为 false 时不重绘
-            if (e.Property.Name == "IsReDraw" && IsReDraw == false)
+            if (e.Property.Name == "IsReDraw" && !IsReDraw)
                 return;
 
             /*属性带有 SampleOption 标记，且当前没有等待中的刷新时，

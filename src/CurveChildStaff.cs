@@ -531,7 +531,7 @@ namespace DRANEVIO
             // Rendering also drops an unfinished top when Ctrl is up, so a missed key release
             // cannot leave a stale marker.
             _bIsCtrlPressed = Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl);
-            if (_bIsCtrlPressed == false)
+            if (!_bIsCtrlPressed)
             {
                 if (_nCZEndDepth == -1 && _nCZBegDepth != -1)
                 {

@@ -89,7 +89,7 @@ namespace DRANEVIO
         {
             // ObservableObj is created in UserControl_Loaded, so this must run after the control
             // has loaded.
-            if (App.AppFile.IsOpen == false)
+            if (!App.AppFile.IsOpen)
                 return;
             if (ObservableObj != null)
             {
@@ -174,7 +174,7 @@ namespace DRANEVIO
         public bool ManualLostTextBoxFocus()
         {
             //先查找每一个TextBox中是否有错误验证，如果有，则显示，若没有再失去焦点进行下一步操作
-            if(TraversalCheckTextBox() == false)
+            if(!TraversalCheckTextBox())
                 return false;
 
             // Moving focus to the row raises the TextBox LostFocus. That handler writes the edited
@@ -230,7 +230,7 @@ namespace DRANEVIO
                             if ((listDependObj != null) && (listDependObj.Count > 0))
                             {
                                 //判断当前输入是否有验证错误
-                                if (Validation.GetHasError(listDependObj[0]) == true)
+                                if (Validation.GetHasError(listDependObj[0]))
                                 {
                                     listview.ScrollIntoView(item);
                                     if (listDependObj[0] as System.Windows.IInputElement != null)
@@ -294,7 +294,7 @@ namespace DRANEVIO
 
             // Loaded can fire more than once, so the collection and bindings are set up only on
             // the first load.
-            if (_bFirst == true)
+            if (_bFirst)
             {
                 ObservableObj = new ObservableCollection<GridStaffNode>();
                 listview.ItemsSource = null;
@@ -321,7 +321,7 @@ namespace DRANEVIO
             // _curTextBox is recorded even for a right click. In that case the row stays read-only
             // and _curListViewItem keeps its previous row.
             _curTextBox = sender as MyTextBox;
-            if (_curTextBox == null || _curTextBox.IsRightBtnClick == true)
+            if (_curTextBox == null || _curTextBox.IsRightBtnClick)
                 return;
             _curListViewItem =  myVisualTreeHelper.FindAncestorByType(_curTextBox, "System.Windows.Controls.ListViewItem",1) as ListViewItem ;
             if (_curListViewItem != null && _curListViewItem.Content != null)
