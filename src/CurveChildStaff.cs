@@ -125,8 +125,7 @@ namespace DRANEVIO
         {
             base.OnMouseLeftButtonDown(e);
 
-            Point pt = new Point();
-            pt = e.GetPosition(this);
+            Point pt = e.GetPosition(this);
 
             if (App.AppFile != null)
             {
@@ -482,8 +481,7 @@ namespace DRANEVIO
         {
             if (App.AppFile != null && App.AppFile.SelectedItem != null)
             {
-                Point pt = new Point();
-                pt = sampleDataToPoint(App.AppFile.SelectedItem);
+                Point pt = sampleDataToPoint(App.AppFile.SelectedItem);
                 int nCurrentItemY = (int)pt.Y;
 
                 var greenPen = new Pen(new SolidColorBrush(Colors.Green), 1);
