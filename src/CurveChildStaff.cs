@@ -621,9 +621,7 @@ namespace DRANEVIO
 
             dptInMm = (initDepthInMm - maxNumX * distanceInMm) * backOff; 
 
-            int index = App.AppFile.Datas.IndexOf(dptInMm);
-
-            return index;
+            return App.AppFile.Datas.IndexOf(dptInMm);
         }
 
         private Point sampleDataToPoint(SampleData sampleData)
@@ -641,8 +639,7 @@ namespace DRANEVIO
 
             // Depth is converted from millimetres to metres, then offset from the top of the view
             // and scaled to pixels.
-            int nDataY = (int)((nDepth*0.001F - _fminDepth) * _dPixelY); 
-            return nDataY;
+            return (int)((nDepth*0.001F - _fminDepth) * _dPixelY);
         }
 
         private int ResistivityToPixelX(float fResistivity)
@@ -652,8 +649,7 @@ namespace DRANEVIO
                 return 0;
             }
 
-            int nDataX = (int)(fResistivity * _dPixelX);
-            return nDataX;
+            return (int)(fResistivity * _dPixelX);
         }
         #endregion
     }

@@ -349,15 +349,14 @@ namespace DRANEVIO
 
         private void OnBegSedimentThicknessChanged(object sender, int begDepth)
         {
-            int depth = begDepth;
             // A start deeper than the end is rejected with a prompt and nothing changes. An equal
             // start is accepted and gives zero thickness.
-            if (depth > App.AppFile.AnalyzedPara.CZEndDepth)
+            if (begDepth > App.AppFile.AnalyzedPara.CZEndDepth)
             {
                 MyHelper.ShowPromptMessage(CLanguageHelper.FromResourceDictionary("MessageBox.SedimentThicknessInvalid1"));
                 return;
             }
-            App.AppFile.AnalyzedPara.CZBegDepth = depth;
+            App.AppFile.AnalyzedPara.CZBegDepth = begDepth;
 
             HandleSedimentThicknessChanged();
 

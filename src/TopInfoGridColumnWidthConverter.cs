@@ -15,9 +15,8 @@ namespace DRANEVIO
         {
             try
             {
-                var v = parameter as String;
                 int i = 1;
-                if(int.TryParse(v, out i))
+                if(int.TryParse(parameter as String, out i))
                 {
                     return (double)value*i*1.0/12;
                 }
