@@ -497,7 +497,7 @@ namespace DRANEVIO
                 // is the start of the visible part as a fraction of that length. For example,
                 // width 300 with width factor 0.5 gives a length of 600, and X factor 0.5 then
                 // shows 300..600. A factor equal to zero is treated as 1.
-                double dTemp = (ShareElement.DoubleEqual(ScreenShotWidthFactor, 0)) ? _actualwidth : _actualwidth / ScreenShotWidthFactor;
+                double dTemp = ShareElement.DoubleEqual(ScreenShotWidthFactor, 0) ? _actualwidth : _actualwidth / ScreenShotWidthFactor;
                 _dVisibleX1 = dTemp * ScreenShotXFactor;
                 // The window is always one control width long; the draw methods subtract
                 // _dVisibleX1 to map virtual positions onto the control.
@@ -513,7 +513,7 @@ namespace DRANEVIO
             // This is the vertical counterpart of the horizontal window: the full height is
             // _actualheight / ScreenShotHeightFactor, and the window starts at ScreenShotYFactor
             // times that height.
-            double tempHeightRatio = (ShareElement.DoubleEqual(ScreenShotHeightFactor, 0)) ? _actualheight : _actualheight / ScreenShotHeightFactor;
+            double tempHeightRatio = ShareElement.DoubleEqual(ScreenShotHeightFactor, 0) ? _actualheight : _actualheight / ScreenShotHeightFactor;
             _dVisibleY1 = tempHeightRatio * ScreenShotYFactor;
             _dVisibleY2 = _dVisibleY1 + _actualheight;
         }

@@ -270,7 +270,7 @@ namespace DRANEVIO
                 {
                     num = (maxDepth - minDepth) / pageDepth;
                     // A leftover part page that is still deeper than minDepth needs one more page.
-                    if (((maxDepth - (pageDepth * num))) > minDepth) { num++; }
+                    if (maxDepth - pageDepth * num > minDepth) { num++; }
                 }
                 startDepth = maxDepth - pageDepth * num;
             }

@@ -374,8 +374,8 @@ namespace DRANEVIO
 
             // These are pixels per metre and pixels per resistivity unit. For example, a 260 px
             // height over 0 to 13 m gives 20 px/m.
-            _dPixelY = (_nBitmapHeight) / (maxDepth - minDepth);
-            _dPixelX = (_nBitmapWidth) / (maxResistvity);
+            _dPixelY = _nBitmapHeight / (maxDepth - minDepth);
+            _dPixelX = _nBitmapWidth / maxResistvity;
 
             _nCZBegDepth = App.AppFile.AnalyzedPara.CZBegDepth;
             _nCZEndDepth = App.AppFile.AnalyzedPara.CZEndDepth;
@@ -424,7 +424,7 @@ namespace DRANEVIO
                         int i = 0;
                         for (int ix = headNumX; ix <= tailNumX && ix < dataCollection.Count; ix++)
                         {
-                            if (dataCollection[ix] == null || !(dataCollection[ix].IsValid)) continue;
+                            if (dataCollection[ix] == null || !dataCollection[ix].IsValid) continue;
 
                             pts[i].X = (float)(dataCollection[ix].Resistivity * this._dPixelX);
                             pts[i].Y = (float)DepthToPixelY(dataCollection[ix].Depth);

@@ -199,7 +199,7 @@ namespace DRANEVIO {
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
             // ConvertBack always adds 50, so it only undoes Convert for inputs of 50 or more.
-            return ((double)value + 50);
+            return (double)value + 50;
         }
         #endregion
     }

@@ -169,7 +169,7 @@ namespace DRANEVIO
             curveStaff.curveGrid.Height = heightNew;
             curveStaff.curveGrid.Width = widthNew;
             // The last argument is true only when the plot height changed.
-            curveStaff.updateStaff(_fStartDepth, _fEndDepth, (heightNew != hOld));
+            curveStaff.updateStaff(_fStartDepth, _fEndDepth, heightNew != hOld);
             curveStaff.ChangeTopAlexRightBlank(30 + vScrollBarWidth);
             curveStaff.ChangeLeftAlexBottomBlank(hScrollBarHeight + CurveChildStaff.BlankHeight);
             #endregion
