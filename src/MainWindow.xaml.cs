@@ -59,7 +59,7 @@ namespace DRANEVIO
             this.UpdateTitle();
             MyHelper.GetScreenScaleRate();
             // As after the Language command: original records only in the Chinese interface.
-            menuExportOriginRecords.Visibility = (App.DisplaySetting.Language == 0) ? Visibility.Visible : Visibility.Collapsed;
+            menuExportOriginRecords.Visibility = (App.DisplaySetting.Language == ELanguage.Chinese) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private void Window_KeyUp(object sender, KeyEventArgs e)
@@ -500,13 +500,13 @@ namespace DRANEVIO
 
         private void OnLanguageSettings(object sender, ExecutedRoutedEventArgs e)
         {
-            // Language 0 selects zh-CN and any other value selects en-US. The culture is set first
+            // Chinese selects zh-CN and any other value selects en-US. The culture is set first
             // because SwitchLanguage receives its name.
-            Thread.CurrentThread.CurrentUICulture = (App.DisplaySetting.Language == 0) ? CultureInfo.GetCultureInfo("zh-CN") : CultureInfo.GetCultureInfo("en-US");
+            Thread.CurrentThread.CurrentUICulture = (App.DisplaySetting.Language == ELanguage.Chinese) ? CultureInfo.GetCultureInfo("zh-CN") : CultureInfo.GetCultureInfo("en-US");
 
             (Application.Current as App).SwitchLanguage(Thread.CurrentThread.CurrentUICulture.Name);
             // Exporting original records is offered only in the Chinese interface.
-            menuExportOriginRecords.Visibility = (App.DisplaySetting.Language == 0) ? Visibility.Visible : Visibility.Collapsed;
+            menuExportOriginRecords.Visibility = (App.DisplaySetting.Language == ELanguage.Chinese) ? Visibility.Visible : Visibility.Collapsed;
 
             myMainView.UpdateLanguage();
             UpdateTitle();
