@@ -262,22 +262,22 @@ namespace DRANEVIO
         {
             startDepth = 0; pageDepth = 0;
             int nScale = CurrentVerticalScale <= 0 ? 1 : CurrentVerticalScale;
-            int num = 1;
+            int nPageCount = 1;
             if (nScale != 0)
             {
                 pageDepth = ShareElement.ToMulripleStepDepth(stepDepth, (int)(dPageHeightPixel / 96.0 * 25.4 * nScale + 0.5));
                 if (pageDepth < maxDepth && pageDepth != 0)
                 {
-                    num = (maxDepth - minDepth) / pageDepth;
+                    nPageCount = (maxDepth - minDepth) / pageDepth;
                     // A leftover part page that is still deeper than minDepth needs one more page.
-                    if (maxDepth - pageDepth * num > minDepth) { num++; }
+                    if (maxDepth - pageDepth * nPageCount > minDepth) { nPageCount++; }
                 }
-                startDepth = maxDepth - pageDepth * num;
+                startDepth = maxDepth - pageDepth * nPageCount;
             }
             // If snapping gives zero, the whole range is shown as a single page.
             if (pageDepth == 0) { startDepth = minDepth; pageDepth = maxDepth - minDepth; };
 
-            return num != 0 ? num : 1;
+            return nPageCount != 0 ? nPageCount : 1;
         }
 
         /// <summary>
