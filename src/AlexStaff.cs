@@ -596,28 +596,28 @@ namespace DRANEVIO
                     //绘制刻度值
                     if (i != 0 && i % labelStep == 0)
                     {
-                        double ld_offset = 0;
+                        double ld_value = 0;
                         FlowDirection direction = this.RulerValueOrientation == RulerValueOrientation.Des ? FlowDirection.RightToLeft : FlowDirection.LeftToRight;
 
                         if (this.RulerValueOrientation == RulerValueOrientation.Des)
                         {
                             // Des counts from the right end, so cell i shows the value of cell
                             // _bigcellcount - i counted from GraduationBeg.
-                            ld_offset = GraduationBeg + (_bigcellcount - i) * dStep;
+                            ld_value = GraduationBeg + (_bigcellcount - i) * dStep;
                             // Right-to-left text is anchored at its right side, so the x offset
                             // moves the other way from Asc.
                             dX2 += formattxt.Width / 2;
                         }
                         else if (this.RulerValueOrientation == RulerValueOrientation.Asc)
                         {
-                            ld_offset = GraduationBeg + i * dStep;
+                            ld_value = GraduationBeg + i * dStep;
                             dX2 -= formattxt.Width / 2;
                         }
 
                         if (this.StaffOrientation == StaffOrientation.Horize)
-                            strvalue = ld_offset.ToString("0");
+                            strvalue = ld_value.ToString("0");
                         else
-                            strvalue = ld_offset.ToString("0.0");
+                            strvalue = ld_value.ToString("0.0");
 
                         FormattedText ld_formatted = GetFormattedText(strvalue, direction);
                         drawingcontext.DrawText(ld_formatted, new Point(dX2, dOffsetY));
@@ -1029,22 +1029,22 @@ namespace DRANEVIO
                 if (i == 0)
                     continue;
 
-                double offsetY = 0;
+                double dValue = 0;
                 FlowDirection direction = (this.RulerValueOrientation == RulerValueOrientation.Des) ?
                     System.Windows.FlowDirection.RightToLeft : System.Windows.FlowDirection.LeftToRight;
 
                 // GraduationBeg sits at the centre cell. With 10 cells, 0..100 and step 20, Asc
                 // runs -80..80 from cell 1 to cell 9 and Des runs 80..-80.
                 if (this.RulerValueOrientation == RulerValueOrientation.Des)
-                    offsetY = GraduationEnd - i * dStep;
+                    dValue = GraduationEnd - i * dStep;
                 else
-                    offsetY = GraduationBeg + (i - _bigcellcount / 2) * dStep;
+                    dValue = GraduationBeg + (i - _bigcellcount / 2) * dStep;
 
 
                 if (this.StaffOrientation == StaffOrientation.Horize)
-                    strvalue = offsetY.ToString("0");
+                    strvalue = dValue.ToString("0");
                 else
-                    strvalue = offsetY.ToString("0.0");
+                    strvalue = dValue.ToString("0.0");
 
                 FormattedText formatted = GetFormattedText(strvalue, direction);
                 // Labels are centred on their tick by moving left half their width.
