@@ -791,9 +791,9 @@ namespace DRANEVIO
             // The height is truncated to whole pixels before it is divided, so the cells cover at
             // most the integer height.
             fMoveY = (int)_actualheight * 1.0f / _bigcellcount;
-            // All keeps the spacing from before merging; merged labels are centred on half an
+            // fCellHeight keeps the spacing from before merging; merged labels are centred on half an
             // original cell, not half a merged one.
-            float All = fMoveY;
+            float fCellHeight = fMoveY;
 
             //刻度线的X坐标
             sX = this.StaffLoaction == StaffLoaction.left ? _actualwidth - _pixelbigcell : _pixelbigcell;
@@ -820,7 +820,7 @@ namespace DRANEVIO
                 if (ratio == 1)
                     dOffsetY = sY + fMoveY / 2;
                 else
-                    dOffsetY = sY + All / 2;
+                    dOffsetY = sY + fCellHeight / 2;
 
 
                 //定义横线宽度
@@ -876,7 +876,7 @@ namespace DRANEVIO
             // GradutaionValues must hold at least GraduationCount - 1 entries.
             float fMoveY = (int)_actualheight * 1.0f / _bigcellcount;
 
-            float All = fMoveY;
+            float fCellHeight = fMoveY;
 
             double sX = 0, sY = 0, dOffsetX = 2, dOffsetY = 2;
 
@@ -911,7 +911,7 @@ namespace DRANEVIO
                 if (ratio == 1)
                     dOffsetY = sY + fMoveY / 2;
                 else
-                    dOffsetY = sY + All / 2;
+                    dOffsetY = sY + fCellHeight / 2;
 
                 drawingcontext.DrawLine(pen, new Point(sX, sY), new Point(sX + _pixelbigcell, sY));
 
