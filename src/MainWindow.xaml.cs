@@ -80,8 +80,8 @@ namespace DRANEVIO
             if (e.NewValue == e.OldValue)
                 return;
 
-            string n = e.Property.Name;  //属性名称
-            if (string.Compare(n, "ActualHeight") == 0 || string.Compare(n, "ActualWidth") == 0)
+            string strPropertyName = e.Property.Name;  //属性名称
+            if (string.Compare(strPropertyName, "ActualHeight") == 0 || string.Compare(strPropertyName, "ActualWidth") == 0)
             {
                 // Copying the actual size back into Width and Height keeps the explicit size in
                 // step after the user resizes or maximizes the window.

@@ -15,10 +15,10 @@ namespace DRANEVIO
         {
             try
             {
-                int i = 1;
-                if(int.TryParse(parameter as String, out i))
+                int nTwelfths = 1;
+                if(int.TryParse(parameter as String, out nTwelfths))
                 {
-                    return (double)value*i*1.0/12;
+                    return (double)value*nTwelfths*1.0/12;
                 }
             }
             catch(Exception exec)

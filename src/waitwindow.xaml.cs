@@ -91,10 +91,10 @@ namespace DRANEVIO
         {
             get
             {
-                int i = PromptWaitNum;
-                if (i == -1)
+                int nDots = PromptWaitNum;
+                if (nDots == -1)
                     return "正在执行任务中,请稍后";
-                if (i >= 5)
+                if (nDots >= 5)
                 {
                     return Prompt.TrimEnd(new char[] { '.' });
                 }
