@@ -228,8 +228,7 @@ namespace DRANEVIO
         /// </summary>
         private void LoadLanguage()
         {
-            System.Globalization.CultureInfo kCultureInfo = System.Globalization.CultureInfo.CurrentCulture;
-            SwitchLanguage(kCultureInfo.Name);
+            SwitchLanguage(System.Globalization.CultureInfo.CurrentCulture.Name);
         }
 
         private void ResetGlobalListFromResource()
